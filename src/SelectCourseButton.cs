@@ -1,0 +1,1 @@
+using System.Collections;using System.Collections.Generic;using UnityEngine;public class SelectCourseButton:MonoBehaviour{[SerializeField]bool validateFlag=false;[SerializeField]bool rockFlag=false;[SerializeField]int courseID=0;[SerializeField]int barricade=0;public void OnPush(){if(rockFlag){Common.Instance.ComingSoonDialog();}else{Pazzle.Instance.OnSelectCourse(courseID);}}}
