@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; }
 	}
@@ -37,7 +37,8 @@ namespace UnityEngine
 	{
 		static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions
 		{
-			IncludeFields = true, AllowTrailingCommas = true, ReadCommentHandling = JsonCommentHandling.Skip
+			IncludeFields = true, AllowTrailingCommas = true, ReadCommentHandling = JsonCommentHandling.Skip,
+			Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
 		};
 		static readonly JsonSerializerOptions s_Pretty = new JsonSerializerOptions(s_Options) { WriteIndented = true };
 		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_Options); }

@@ -31,7 +31,7 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 offset;
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 	}
 
 	public static class Physics2D
@@ -50,7 +50,8 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << go.layer)) == 0 || !go.activeInHierarchy) continue;
 				float z = go.transform.position.z;
-				if (z < minDepth) continue;
+				Vector3 s = go.transform.lossyScale;
+				if (z < minDepth || s.x == 0 || s.y == 0) continue;
 				foreach (var box in go.GetComponents<BoxCollider2D>())
 				{
 					if (!box.enabled) continue;
@@ -70,27 +71,20 @@ namespace UnityEngine
 		public Sprite sprite;
 		public Color color = Color.white;
 		public bool enabled = true;
-		public int sortingOrder;
 	}
 
 	public class ParticleSystem : Component
 	{
 		public int maxParticles = 1000;
-		public bool isPlaying { get; private set; }
 		public void Emit(int count) { }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool mute, loop;
-		public float volume = 1;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; PlayOneShot(clip); }
-		public void PlayOneShot(AudioClip c, float volumeScale = 1) { if (!mute && c != null) Console.WriteLine("Sound: " + c.name); }
-		public void Stop() { isPlaying = false; }
+		public bool mute;
+		public void Play() { PlayOneShot(clip); }
+		public void PlayOneShot(AudioClip c) { if (!mute && c != null) Console.WriteLine("Sound: " + c.name); }
 	}
 
 	// Plays a fixed list of animation events: each named method is sent to the object `time` seconds after it is enabled.
@@ -102,6 +96,6 @@ namespace UnityEngine
 		{
 			foreach (var e in events) EngineHost.AddTimer(this, e.Value, e.Key, () => gameObject.SendMessage(e.Value));
 		}
-		void OnDisable() { CancelInvoke(); }
+		void OnDisable() { EngineHost.timers.RemoveAll(t => ReferenceEquals(t.owner, this)); }
 	}
 }

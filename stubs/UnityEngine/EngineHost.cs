@@ -251,7 +251,7 @@ namespace UnityEngine
 		}
 
 		// Instantiate: clones an object (a GameObject's whole hierarchy), pointing references inside it at the clone.
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Tuple<Vector3, Quaternion> place)
+		internal static Object Clone(Object original)
 		{
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			if (src is null) return (Object)MemberwiseCloneOf(original);
@@ -261,10 +261,8 @@ namespace UnityEngine
 			var pairs = new List<Component>();
 			var root = CloneTree(src, map, pairs);
 			root.name = src.name + "(Clone)";
-			var t = root.transform;
-			if (!(parent is null)) t.SetParent(parent, false);
-			if (place != null) { t.position = place.Item1; t.rotation = place.Item2; }
-			else if (parent is null || worldStays) { t.position = src.transform.position; t.eulerAngles = src.transform.eulerAngles; }
+			root.transform.position = src.transform.position;
+			root.transform.eulerAngles = src.transform.eulerAngles;
 			foreach (var c in pairs) CopyFields(c, (Component)map[c], map);
 			building = was;
 			Sync(root);
@@ -347,7 +345,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return EngineHost.frame / 30f; } }
 		public static float deltaTime { get { return 1 / 30f; } }
-		public static int frameCount { get { return EngineHost.frame; } }
 	}
 
 	public static class Screen

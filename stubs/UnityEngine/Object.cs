@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine.UI { internal static class Namespace { } }
 
@@ -46,18 +45,15 @@ namespace UnityEngine
 		public int layer;
 		public readonly Transform transform;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			transform = new Transform();
 			transform.gameObject = this;
 			m_Comps.Add(transform);
 			EngineHost.scene.Add(this);
-			foreach (var t in components) AddComponent(t);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy { get { return m_Active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value)
@@ -123,7 +119,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component

@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-		public Transform root { get { return m_Parent is null ? this : m_Parent.root; } }
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
@@ -25,6 +24,7 @@ namespace UnityEngine
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
+			if (ReferenceEquals(p, m_Parent)) return;
 			Vector3 pos = position, rot = eulerAngles, scale = lossyScale;
 			if (!(m_Parent is null)) m_Parent.m_Children.Remove(this);
 			m_Parent = p;
@@ -53,20 +53,12 @@ namespace UnityEngine
 			return t;
 		}
 		public int GetSiblingIndex() { return m_Parent is null ? EngineHost.RootIndex(this) : m_Parent.m_Children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent is null) return;
-			m_Parent.m_Children.Remove(this);
-			m_Parent.m_Children.Insert(System.Math.Min(System.Math.Max(index, 0), m_Parent.m_Children.Count), this);
-		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
 		// local point -> world point
-		public Vector3 TransformPoint(Vector3 v)
+		internal Vector3 TransformPoint(Vector3 v)
 		{
 			Vector3 s = new Vector3(v.x * localScale.x, v.y * localScale.y, v.z * localScale.z);
-			float r = m_Euler.z * Mathf.Deg2Rad, c = Mathf.Cos(r), n = Mathf.Sin(r);
+			float r = m_Euler.z * Mathf.Deg2Rad, c = (float)System.Math.Cos(r), n = (float)System.Math.Sin(r);
 			Vector3 w = localPosition + new Vector3(s.x * c - s.y * n, s.x * n + s.y * c, s.z);
 			return m_Parent is null ? w : m_Parent.TransformPoint(w);
 		}
@@ -74,7 +66,7 @@ namespace UnityEngine
 		{
 			if (!(m_Parent is null)) w = m_Parent.InverseTransformPoint(w);
 			Vector3 d = w - localPosition;
-			float r = -m_Euler.z * Mathf.Deg2Rad, c = Mathf.Cos(r), n = Mathf.Sin(r);
+			float r = -m_Euler.z * Mathf.Deg2Rad, c = (float)System.Math.Cos(r), n = (float)System.Math.Sin(r);
 			return new Vector3(Div(d.x * c - d.y * n, localScale.x), Div(d.x * n + d.y * c, localScale.y), Div(d.z, localScale.z));
 		}
 
@@ -88,9 +80,7 @@ namespace UnityEngine
 			get { return Norm(m_Parent is null ? m_Euler : m_Parent.eulerAngles + m_Euler); }
 			set { localEulerAngles = m_Parent is null ? value : value - m_Parent.eulerAngles; }
 		}
-		public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-		public Quaternion localRotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get
 			{
