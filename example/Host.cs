@@ -78,6 +78,12 @@ public class Host
 			Console.WriteLine("(the screen is covered; tap ignored)");
 			return;
 		}
+		for (var t = go.transform; t != null; t = t.parent)
+			if (t.localScale.x == 0 || t.localScale.y == 0)
+			{
+				Console.WriteLine("(" + name + " is scaled to nothing; tap ignored)");
+				return;
+			}
 		if (!UICamera.Tap(go)) Console.WriteLine("(tap ignored: " + name + ")");
 		EngineHost.Frame();
 	}
@@ -121,7 +127,7 @@ public class Host
 			: Find(name);
 		if (name != null && roots.Count == 0) Console.WriteLine("no active object: " + name);
 		var sb = new StringBuilder();
-		foreach (var r in roots) Node(r.transform, 0, sb, true);
+		foreach (var r in roots) Node(r.transform, 0, sb, name != null);
 		Console.Write(sb.ToString());
 	}
 
@@ -151,7 +157,7 @@ public class Host
 	{
 		int n = s.Length;
 		var lb = g.GetComponent<UILabel>();
-		if (lb != null) s.Append(" \"" + (lb.text ?? "").Replace("\n", "\\n") + "\"" + Col(lb.color));
+		if (lb != null && !string.IsNullOrEmpty(lb.text)) s.Append(" \"" + (lb.text ?? "").Replace("\n", "\\n") + "\"" + Col(lb.color));
 		var sp = g.GetComponent<UISprite>();
 		if (sp != null)
 		{

@@ -18,6 +18,7 @@ public static class Kit
 		var go = new GameObject(name);
 		if (parent != null) go.transform.parent = T(parent);
 		go.transform.localPosition = new Vector3(x, y, 0);
+		go.transform.localScale = Vector3.one;
 		if (!active) go.SetActive(false);
 		return go;
 	}
@@ -30,7 +31,7 @@ public static class Kit
 		return c;
 	}
 
-	public static void Set(object target, params object[] kv)
+	public static C Set<C>(C target, params object[] kv)
 	{
 		for (int i = 0; i < kv.Length; i += 2)
 		{
@@ -39,6 +40,7 @@ public static class Kit
 			if (f == null) throw new Exception(target.GetType().Name + " has no field " + kv[i]);
 			f.SetValue(target, Conv(kv[i + 1], f.FieldType));
 		}
+		return target;
 	}
 
 	// A GameObject where a component is wanted gives its component, a component where a GameObject is wanted its object;
@@ -62,7 +64,7 @@ public static class Kit
 	}
 
 	/// <summary>
-	/// Gives every serialized reference field still empty a placeholder child named after the field (a clip or sprite
+	/// Gives every serialized engine or UI reference field still empty a placeholder child named after the field (a clip or sprite
 	/// is an asset with that name), and empty arrays and strings as the engine's serializer does.
 	/// </summary>
 	public static C Fill<C>(C c) where C : Component
@@ -75,7 +77,12 @@ public static class Kit
 				if (ft == typeof(string)) f.SetValue(c, "");
 				else if (ft == typeof(GameObject)) f.SetValue(c, Go(f.Name, c));
 				else if (ft == typeof(Transform)) f.SetValue(c, Go(f.Name, c).transform);
-				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(c, Go(f.Name, c).AddComponent(ft));
+				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft.Assembly != typeof(AppManager).Assembly)
+				{
+					var part = Go(f.Name, c).AddComponent(ft);
+					if (part is UISprite s) s.spriteName = f.Name;
+					f.SetValue(c, part);
+				}
 				else if (ft == typeof(AudioClip) || ft == typeof(Sprite))
 				{
 					var a = (UnityEngine.Object)Activator.CreateInstance(ft);
