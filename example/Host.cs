@@ -63,7 +63,7 @@ public class Host
 			case "pause": EngineHost.ApplicationPause(true); EngineHost.Frame(); break;
 			case "resume": EngineHost.ApplicationPause(false); EngineHost.Frame(); break;
 			case "show": Show(p.Length > 1 ? p[1] : null); break;
-			case "quit": Quit = true; break;
+			case "quit": PlayerPrefs.Save(); Quit = true; break; // the engine saves PlayerPrefs when the application quits
 			default: Console.WriteLine("commands: tap NAME, press X Y, move X Y, release, drag NAME DX, wait SECONDS, pause, resume, show [NAME], quit"); break;
 		}
 	}
@@ -92,15 +92,19 @@ public class Host
 	static List<GameObject> Find(string path)
 	{
 		var parts = path.Split('/');
-		return EngineHost.SceneObjects.Where(g => g.activeInHierarchy && Match(g.transform, parts)).ToList();
+		var live = EngineHost.SceneObjects.Where(g => g.activeInHierarchy).ToList();
+		var direct = live.Where(g => Match(g.transform, parts, true)).ToList();
+		return direct.Count > 0 ? direct : live.Where(g => Match(g.transform, parts, false)).ToList();
 	}
 
-	static bool Match(Transform t, string[] parts)
+	// Direct: each part is the parent of the next; otherwise an ancestor.
+	static bool Match(Transform t, string[] parts, bool direct)
 	{
 		if (t.name != parts[parts.Length - 1]) return false;
 		int i = parts.Length - 2;
 		for (var a = t.parent; a != null && i >= 0; a = a.parent)
 			if (a.name == parts[i]) i--;
+			else if (direct) return false;
 		return i < 0;
 	}
 

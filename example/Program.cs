@@ -17,5 +17,6 @@ public static class Program
 			Console.WriteLine("> " + line.Trim());
 			Console.Write(host.Run(line));
 		}
+		if (!host.Quit) Console.Write(host.Run("quit"));
 	}
 }

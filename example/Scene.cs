@@ -56,16 +56,16 @@ public static class Scene
 		var coinFrame = Go("CoinFrame", hud);
 		var coinFrameSP = coinFrame.AddComponent<UISprite>();
 		coinFrameSP.spriteName = "common_coin_frame";
-		var settings = Button("Settings", hud);
+		var settings = Btn("Settings", hud, "せってい");
 		var login = Button("Login", hud, app.LoginBonus);
 		login.isEnabled = false;
 		var homeUI = Fill(Add<HomeUI>(hud, "coinFrame", coinFrame, "settingBtn", settings, "coinFrameSP", coinFrameSP, "loginBtn", login,
 			"loginBtnSPTrans", Sprite("LoginMark", login, "login_mark"), "coinLB", Label("Coins", coinFrame, "0")));
 		Set(app, "coinFrame", coinFrame.transform);
 
-		var pazzleUI = BuildPazzleUI(ui, pz, app);
+		var pazzleUI = BuildPazzleUI(ui, pz);
 		var home = BuildHome(ui, homeMgr, homeUI, pz, mo, tutoGo, out var menus);
-		var common = BuildCommon(ui, pz, mo, menus);
+		var common = BuildCommon(ui, app, pz, menus);
 		settings.onClick.Add(new EventDelegate(common.showSettingDialog));
 		Fill(Set(app, "title", title.gameObject, "tutorial", BuildTutorial(tutoGo, home, menus, pazzleUI)));
 		BuildStoryView(ui);
@@ -73,7 +73,7 @@ public static class Scene
 	}
 
 	#region Puzzle UI
-	static PazzleUI BuildPazzleUI(GameObject ui, Pazzle pz, AppManager app)
+	static PazzleUI BuildPazzleUI(GameObject ui, Pazzle pz)
 	{
 		var root = Go("PazzleUI", ui);
 		var hint = Button("Hint", root, pz.OnHint);
@@ -86,7 +86,7 @@ public static class Scene
 		var stageBtns = Go("StageBtns", stageUI);
 		Btn("Retry", stageBtns, "やりなおし", pz.OnRetry);
 		Btn("Back", stageBtns, "もどる", pz.OnBack);
-		var stageSettings = Button("StageSettings", stageBtns);
+		Btn("StageSettings", stageBtns, "せってい", () => Common.Instance.showSettingDialog());
 
 		// The two characters who talk during play.
 		var talkGo = Go("Talk", stageUI);
@@ -124,8 +124,6 @@ public static class Scene
 			"hintBtn", hint, "hintCountLB", hintCount, "clearCoinLB", clearCoinLB, "stageLB", stageLB, "nextBtn", next,
 			"hintBalloon", hintBalloon, "backBtn", back, "clearParticle", clearParticle);
 		Set(pz, "pazzleUI", pazzleUI, "pazzleTalk", talk, "cutIn", cutIn);
-		stageSettings.gameObject.AddComponent<UILabel>().text = "せってい";
-		stageSettings.onClick.Add(new EventDelegate(() => Common.Instance.showSettingDialog()));
 		return pazzleUI;
 	}
 
@@ -453,7 +451,7 @@ public static class Scene
 	#endregion
 
 	#region Dialogs
-	static Common BuildCommon(GameObject ui, Pazzle pz, MakeOver mo, GameObject[] menus)
+	static Common BuildCommon(GameObject ui, AppManager app, Pazzle pz, GameObject[] menus)
 	{
 		var go = Go("Common", ui);
 		var common = go.AddComponent<Common>();
@@ -492,6 +490,13 @@ public static class Scene
 		Btn("Term2", homeSetting, "プライバシーポリシー", common.showTerm2);
 		Btn("Bug", homeSetting, "不具合報告", common.showBugReportDialog);
 		Btn("HowTo", homeSetting, "あそびかた", common.showHowToDialog);
+		// The survey thresholds and the reset, as the first commit's AppManager offers them for checking.
+		var debug = Go("Debug", homeSetting);
+		Btn("Set149", debug, "クリア数 149", app.set149);
+		Btn("Set150", debug, "クリア数 150", app.set150);
+		Btn("Set299", debug, "クリア数 299", app.set299);
+		Btn("Set300", debug, "クリア数 300", app.set300);
+		Btn("Reset", debug, "リセット", app.Reset);
 		var pazzleSetting = Go("StageSetting", setting, false);
 		Btn("StageHowTo", pazzleSetting, "あそびかた", common.showHowToDialog);
 		UISprite sw(string name, EventDelegate.Callback cb)

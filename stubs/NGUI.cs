@@ -93,7 +93,19 @@ public class UIScrollView : MonoBehaviour
 		if (onDragStarted != null) onDragStarted();
 		Move(dx);
 		if (onDragFinished != null) onDragFinished();
+		// A released drag settles on the open child nearest the centre.
+		UICenterOnChild center = GetComponent<UICenterOnChild>();
+		UIPanel panel = GetComponent<UIPanel>();
+		Transform nearest = null;
+		foreach (Transform t in transform)
+			if (t.gameObject.activeSelf && (nearest == null || Offset(t, panel) < Offset(nearest, panel))) nearest = t;
+		if (center != null && nearest != null) center.CenterOn(nearest);
 		if (onStoppedMoving != null) onStoppedMoving();
+	}
+
+	float Offset(Transform t, UIPanel panel)
+	{
+		return Mathf.Abs(transform.InverseTransformPoint(t.position).x - (panel != null ? panel.clipOffset.x : 0));
 	}
 }
 
