@@ -1,0 +1,245 @@
+// The rules the jobs rest on: course progress, items, quests, colours, rewards, coins, surveys, barricades, tutorials.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RuleTests
+{
+	// A course as the game makes it: three levels of five stages, the first level open.
+	static SPArray NewCourse()
+	{
+		var sp = new SPArray { anlockLv = new bool[3], stage = new StageProgress[3] };
+		for (int i = 0; i < 3; i++)
+			sp.stage[i] = new StageProgress { clearStage = new bool[5], anlockStage = new bool[5] };
+		sp.AnLockLevel(0);
+		return sp;
+	}
+
+	// A game past the puzzle tutorial with these saved values, started from the title.
+	static Play Started(params (string key, int value)[] prefs)
+	{
+		var p = new Play();
+		PlayerPrefs.SetInt("PAZZLE_TUTORIAL", 0);
+		foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
+		p.Restart();
+		p.Do("tap Title", "wait 1.1");
+		return p;
+	}
+
+	[Fact]
+	public void StageClearCountsOnceAndOpensTheNextStage()
+	{
+		var sp = NewCourse();
+		Assert.Equal(new[] { true, true, true, false, false }, sp.stage[0].anlockStage);
+		Assert.False(sp.isLvAnLock(1));
+
+		Assert.True(sp.clear(0, 1));
+		Assert.False(sp.clear(0, 1));
+		Assert.Equal(1, sp.clearCount);
+		Assert.Equal(1, sp.stage[0].clearCount);
+		Assert.True(sp.ConfirmClearStage(0, 1));
+		Assert.False(sp.ConfirmClearStage(0, 0));
+		Assert.Equal(new[] { true, true, true, true, false }, sp.stage[0].anlockStage);
+
+		sp.AnLockLevel(0);
+		Assert.False(sp.stage[0].anlockStage[4]);
+	}
+
+	[Fact]
+	public void AllClearOpensTheNextLevelButNotPastTheLast()
+	{
+		var sp = NewCourse();
+		for (int s = 0; s < 4; s++) sp.clear(0, s);
+		Assert.False(sp.isLvAnLock(1));
+		Assert.False(sp.ConfirmClearLv(0));
+		Assert.True(sp.confirmLastStage(0, 4));
+		Assert.False(sp.confirmLastStage(0, 3));
+
+		sp.clear(0, 4);
+		Assert.True(sp.ConfirmClearLv(0));
+		Assert.True(sp.isLvAnLock(1));
+		Assert.Equal(new[] { true, true, true, false, false }, sp.stage[1].anlockStage);
+		Assert.False(sp.isLvAnLock(2));
+
+		sp.AnLockLevel(2);
+		for (int s = 0; s < 5; s++) sp.clear(1, s);
+		Assert.Equal(3, sp.stage[2].anlockCount);
+		for (int s = 0; s < 4; s++) sp.clear(2, s);
+		Assert.False(sp.ConfirmCorseClear());
+		Assert.True(sp.clear(2, 4));
+		Assert.True(sp.ConfirmCorseClear());
+		Assert.Equal(15, sp.clearCount);
+	}
+
+	[Fact]
+	public void ItemCountsSeparateOwnedFromPlaced()
+	{
+		var item = new ItemState();
+		Assert.False(item.confirmOwned());
+		item.addOwned();
+		item.addOwned();
+		item.addInstalled();
+		Assert.True(item.confirmOwned());
+		Assert.Equal(1, item.getRemain());
+		item.exceptInstalled();
+		Assert.Equal(2, item.getRemain());
+	}
+
+	[Fact]
+	public void OneLargeGainClearsSeveralQuestsAndStatesAreReadBack()
+	{
+		using var p = Started();
+		AppManager.Instance.AddCoin(5000);
+		p.Do("tap Challenge");
+		var rows = p.Show("QuestGrid");
+		Assert.Contains("A60", rows);
+		Assert.Contains("A61", rows);
+		Assert.DoesNotContain("B6", rows);
+		Assert.Contains("Badge", p.Show("Challenge"));
+
+		p.Do("tap A60/Get", "wait 0.5", "tap QuestClose", "wait 0.3");
+		Assert.Contains("HintCount \"4\"", p.Show("PazzleUI"));
+		Assert.Contains("Badge", p.Show("Challenge"));
+
+		p.Restart();
+		p.Do("tap Title", "wait 1.1", "tap Challenge");
+		rows = p.Show("QuestGrid");
+		Assert.Contains("C60", rows);
+		Assert.Contains("A61", rows);
+		Assert.Contains("B00", rows);
+		Assert.Contains("Badge", p.Show("Challenge"));
+
+		p.Do("tap A61/Get", "wait 0.5", "tap QuestClose", "wait 0.3");
+		p.Restart();
+		p.Do("tap Title", "wait 1.1");
+		Assert.DoesNotContain("Badge", p.Show("Challenge"));
+		Assert.Contains("Coins \"5500\"", p.Show("HUD"));
+	}
+
+	[Fact]
+	public void StarPalletMixesOnlyTwoPieces()
+	{
+		using var p = Started(("PLAYER_HOWTO4", 1));
+		p.Do("tap Course5", "tap Easy1", "wait 1.5");
+		p.Do("press 3 -4", "move 1 0", "move 0 2", "release");
+		Assert.Contains("Mix block #00000000", p.Show("Star"));
+		p.Do("press 0 -4", "move 0 0", "move 0 2", "release");
+		Assert.Contains("Mix block #59BF59", p.Show("Star"));
+		p.Do("press -3 -4", "move -2 0", "move -1 2", "release", "wait 1");
+		Assert.Contains("Mix block #000000\n", p.Show("Star"));
+		Assert.Contains("全てのスターと同じ色", p.Show("Talk"));
+		Assert.DoesNotContain("NextStage", p.Show());
+
+		var pallet = EngineHost.SceneObjects.Select(g => g.GetComponent<PazzlePallet>()).First(c => c != null);
+		var mix = pallet.transform.Find("Mix").GetComponent<SpriteRenderer>();
+		var value = AppValue.Instance;
+		var sums = new[] { (1, value.RED), (10, value.BLUE), (100, value.YELLOW), (11, value.VIOLET), (101, value.ORANGE), (110, value.GREEN), (2, Color.black), (20, Color.black) };
+		foreach (var (sum, color) in sums)
+		{
+			pallet.setBlockColor(sum, mix);
+			Assert.Equal(color, mix.color);
+		}
+		mix.color = Color.white;
+		pallet.setStarColor(1, mix);
+		Assert.Equal(Color.white, mix.color);
+		pallet.setStarColor(101, mix);
+		Assert.Equal(value.STAR_ORANGE, mix.color);
+	}
+
+	[Fact]
+	public void LoginBonusCycleStartsAgainAfterSevenDays()
+	{
+		using var p = Started(("PLAYER_LOGIN", 7));
+		p.Do("resume", "tap Login", "wait 1");
+		var stamps = p.Show("LoginDialog");
+		Assert.Contains("Stamp0 sprite=login_stamp\n", stamps);
+		Assert.Contains("Stamp1 sprite=login_stamp (scale 0)", stamps);
+		Assert.Contains("Coins \"50\"", p.Show("HUD"));
+		Assert.Contains("HintCount \"3\"", p.Show("PazzleUI"));
+		Assert.Equal(8, PlayerPrefs.GetInt("PLAYER_LOGIN"));
+
+		var value = AppValue.Instance;
+		Assert.Equal(6, value.GetLoginBonusCycle(13));
+		Assert.Equal(value.GetLoginBonusCoin(2), value.GetLoginBonusCoin(9));
+		Assert.Equal(100, value.GetLoginBonusCoin(9));
+		Assert.True(value.GetPazzleBonusRetry(1));
+		Assert.False(value.GetPazzleBonusRetry(2));
+	}
+
+	[Fact]
+	public void CoinsIgnoreNonPositiveAmountsAndExactPriceIsEnough()
+	{
+		using var p = Started(("PLAYER_COINS", 300));
+		var app = AppManager.Instance;
+		app.AddCoin(0);
+		app.AddCoin(-5);
+		app.RemoveCoin(0);
+		app.RemoveCoin(-5);
+		Assert.Equal(300, PlayerPrefs.GetInt("PLAYER_COINS"));
+		p.Do("tap Challenge");
+		Assert.Contains("\"0/1000\"", p.Show("B60"));
+
+		p.Do("tap ChallengeBack", "tap Course1", "tap NextLv", "wait 0.5", "tap Lock1", "wait 0.3");
+		Assert.Contains("AnLockYes \"YES\" [button]", p.Show("AnLockLvDialog"));
+		p.Do("tap AnLockYes");
+		Assert.Contains("Coins \"0\"", p.Show("HUD"));
+		Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_COINS", -1));
+	}
+
+	[Fact]
+	public void SurveyStateIsReadBackSoEachSurveyShowsOnce()
+	{
+		using var p = Started(("QUESTIONNAIRE", 1), ("PLAYER_TOTALCLEARSTAGE", 299));
+		Assert.DoesNotContain("Question", p.Show("Dialogs"));
+
+		PlayerPrefs.SetInt("PLAYER_TOTALCLEARSTAGE", 300);
+		p.Restart();
+		p.Do("tap Title", "wait 1.1");
+		var shown = p.Show("Dialogs");
+		Assert.Contains("Q300Same", shown);
+		Assert.DoesNotContain("Q150", shown);
+		p.Do("tap Q300Same", "wait 0.3", "tap ReviewNo", "wait 0.3");
+
+		p.Restart();
+		p.Do("tap Title", "wait 1.1");
+		Assert.DoesNotContain("Question", p.Show("Dialogs"));
+	}
+
+	[Fact]
+	public void OnlyTheLastOpenFieldMeetsTheBarricade()
+	{
+		using var p = Started(("PLAYER_BARRICADENUM", 1));
+		p.Do("drag Field -300", "wait 0.4");
+		Assert.DoesNotContain("Barricade", p.Show("Dialogs"));
+		p.Do("drag Field -654", "wait 0.4");
+		Assert.Equal(1, HomeManager.Instance.fieldNum);
+		Assert.DoesNotContain("Barricade", p.Show("Dialogs"));
+
+		p.Do("drag Field -300", "wait 0.4");
+		Assert.Contains("BarricadeYes \"YES\" [button off]", p.Show("Dialogs"));
+	}
+
+	[Fact]
+	public void EachTutorialStartsOnlyInItsState()
+	{
+		using var p = new Play();
+		p.Do("tap Title", "wait 1.1");
+		p.Restart();
+		Assert.Contains("PazzleTutoStart", p.Do("tap Title", "wait 1.1"));
+
+		PlayerPrefs.SetInt("PAZZLE_TUTORIAL", 0);
+		p.Restart();
+		Assert.DoesNotContain("PazzleTutoStart", p.Do("tap Title", "wait 1.1"));
+		Assert.DoesNotContain("RockTuto", p.Show("Field"));
+		p.Do("tap Box", "wait 1");
+		Assert.Contains("あつめたコインで", p.Show("TutoCover"));
+		Assert.Contains("Open1", p.Show("BoxMenu"));
+
+		PlayerPrefs.SetInt("MAKEOVER_TUTORIAL", 0);
+		PlayerPrefs.SetInt("BOXOPEN_TUTORIAL", 0);
+		p.Restart();
+		p.Do("tap Title", "wait 1.1");
+		Assert.Contains("Character", p.Show("RockTuto"));
+		Assert.DoesNotContain("チュートリアル", p.Do("tap Build", "wait 1"));
+	}
+}
