@@ -48,8 +48,7 @@ public static class Scene
 		var homeMgr = Go("HomeManager", managers);
 		var tutoGo = Go("Tutorial", managers);
 
-		var title = Button("Title", ui, app.OnStart);
-		title.gameObject.AddComponent<UILabel>().text = "タップしてスタート";
+		var title = Btn("Title", ui, "タップしてスタート", app.OnStart);
 
 		// HUD: coins (HomeUI), hints (PazzleUI), settings, login bonus.
 		var hud = Go("HUD", ui);

@@ -94,7 +94,7 @@ namespace UnityEngine
 		public void Add(float time, string method) { events.Add(new KeyValuePair<float, string>(time, method)); }
 		void OnEnable()
 		{
-			foreach (var e in events) EngineHost.AddTimer(this, e.Value, e.Key, () => gameObject.SendMessage(e.Value));
+			foreach (var e in events) EngineHost.AddTimer(this, e.Key, () => gameObject.SendMessage(e.Value));
 		}
 		void OnDisable() { EngineHost.timers.RemoveAll(t => ReferenceEquals(t.owner, this)); }
 	}

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		internal sealed class Timer { public MonoBehaviour owner; public string name; public float due; public Action act; }
+		internal sealed class Timer { public MonoBehaviour owner; public float due; public Action act; }
 
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -61,7 +61,7 @@ namespace UnityEngine
 				if (mb.m_On && !mb.m_Started && !mb.m_Destroyed)
 				{
 					mb.m_Started = true;
-					if (Call(mb, "Start", null) is IEnumerator r) StartRoutine(mb, r, "Start");
+					if (Call(mb, "Start", null) is IEnumerator r) StartRoutine(mb, r);
 				}
 			Message("Update");
 			foreach (var c in routines.ToArray())
@@ -164,19 +164,19 @@ namespace UnityEngine
 			return -1;
 		}
 
-		internal static void AddTimer(MonoBehaviour owner, string name, float t, Action act)
+		internal static void AddTimer(MonoBehaviour owner, float t, Action act)
 		{
-			timers.Add(new Timer { owner = owner, name = name, due = Time.time + t, act = act });
+			timers.Add(new Timer { owner = owner, due = Time.time + t, act = act });
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, method = method };
+			var c = new Coroutine { owner = owner, routine = routine };
 			routines.Add(c);
 			Step(c);
 			return c;
@@ -200,7 +200,7 @@ namespace UnityEngine
 				if (c.done) return;
 				if (!more) { Finish(c); return; }
 				object y = c.routine.Current;
-				if (y is IEnumerator ie) y = StartRoutine(c.owner, ie, null);
+				if (y is IEnumerator ie) y = StartRoutine(c.owner, ie);
 				if (y is Coroutine inner) { if (inner.done) continue; c.inner = inner; inner.waiters.Add(c); }
 				else if (y is WaitForSeconds w) c.until = Time.time + w.m_Seconds;
 				else if (y is WaitForEndOfFrame) c.endOfFrame = true;

@@ -136,14 +136,14 @@ namespace UnityEngine
 		internal bool m_Awoken, m_Started, m_On;
 
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName)
 		{
 			var r = EngineHost.Call(this, methodName, null) as IEnumerator;
-			return r == null ? null : EngineHost.StartRoutine(this, r, methodName);
+			return r == null ? null : EngineHost.StartRoutine(this, r);
 		}
 
-		public void Invoke(string methodName, float time) { EngineHost.AddTimer(this, methodName, time, () => EngineHost.Call(this, methodName, null)); }
+		public void Invoke(string methodName, float time) { EngineHost.AddTimer(this, time, () => EngineHost.Call(this, methodName, null)); }
 	}
 
 	public class YieldInstruction { }
@@ -153,7 +153,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string method;
 		internal bool done, endOfFrame;
 		internal float until = -1;
 		internal int frame;
