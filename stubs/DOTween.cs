@@ -55,8 +55,6 @@ namespace DG.Tweening
 		internal abstract void Rewind();
 
 		public void Play() { if (!killed) playing = true; }
-		public void Pause() { playing = false; }
-		public void Restart() { if (killed) return; Reset(); playing = true; }
 		internal void Complete() { if (!killed && loops >= 0) Goto(float.MaxValue); }
 		public void Kill(bool complete = false) { if (complete) Complete(); killed = true; }
 	}
@@ -148,6 +146,13 @@ namespace DG.Tweening
 		public static void Kill(object targetOrId, bool complete = false) { foreach (var t in Find(targetOrId)) t.Kill(complete); }
 		public static void Complete(object targetOrId) { foreach (var t in Find(targetOrId)) t.Complete(); }
 		public static void Pause(object targetOrId) { foreach (var t in Find(targetOrId)) t.Pause(); }
+	}
+
+	// Extensions, as in DOTween, so a tween not made yet (null) is passed over rather than throwing.
+	public static class TweenExtensions
+	{
+		public static void Pause(this Tween t) { if (t != null) t.playing = false; }
+		public static void Restart(this Tween t) { if (t != null && !t.killed) { t.Reset(); t.playing = true; } }
 	}
 
 	public static class TweenSettingsExtensions

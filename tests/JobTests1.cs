@@ -62,14 +62,14 @@ public class JobTests1
 		p.Do("tap LoginClose", "wait 0.5", "tap Course1", "wait 1", "tap StageBack", "wait 1", "pause", "resume");
 		Assert.Contains("Login [button off]", p.Show("Login"));
 		p.Restart();
-		p.Do("tap Title", "wait 2", "pause", "resume");
+		p.Do("tap Title", "wait 2");
 		Assert.Contains("Login [button off]", p.Show("Login"));
 
-		// The next day, at the end of the cycle: hints, no coins.
+		// The next day, at the end of the cycle, the launch itself offers the bonus: hints, no coins.
 		PlayerPrefs.SetString("PLAYER_DAY", DateTime.Today.ToString());
 		PlayerPrefs.SetInt("PLAYER_LOGIN", 6);
 		p.Restart();
-		p.Do("tap Title", "wait 2", "pause", "resume");
+		p.Do("tap Title", "wait 2");
 		Assert.Contains("Login [button]", p.Show("Login"));
 		p.Do("tap Login", "wait 1", "tap LoginClose", "wait 0.5");
 		Assert.Equal("1060", Text(p, "Coins"));

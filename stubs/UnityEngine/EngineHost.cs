@@ -44,6 +44,8 @@ namespace UnityEngine
 			foreach (var go in scene.ToArray())
 				if (!go.m_Destroyed && go.activeInHierarchy)
 					foreach (var c in go.m_Comps.ToArray()) if (c is MonoBehaviour mb) Sync(mb);
+			// As the engine does while it initializes, once every object is awake.
+			ApplicationPause(false);
 		}
 
 		public static void MakePrefab(GameObject root)
