@@ -72,12 +72,18 @@ public class Host
 	{
 		var go = One(name);
 		if (go == null) return;
-		var ui = Pazzle.Instance ? Pazzle.Instance.pazzleUI : null;
-		if (ui && ui.notTap && ui.notTap.activeInHierarchy)
+		if (OutOfSight(go))
 		{
-			Console.WriteLine("(the screen is covered; tap ignored)");
+			Console.WriteLine("(" + name + " is out of sight; tap ignored)");
 			return;
 		}
+		// A full-screen cover drawn after the object (later in the scene's hierarchy) takes the tap.
+		foreach (var cover in new[] { Pazzle.Instance ? Pazzle.Instance.pazzleUI.notTap : null, Common.Instance ? Common.Instance.background : null })
+			if (cover && cover.activeInHierarchy && string.CompareOrdinal(DrawKey(cover.transform), DrawKey(go.transform)) > 0)
+			{
+				Console.WriteLine("(" + name + " is under " + cover.name + "; tap ignored)");
+				return;
+			}
 		for (var t = go.transform; t != null; t = t.parent)
 			if (t.localScale.x == 0 || t.localScale.y == 0)
 			{
@@ -86,6 +92,25 @@ public class Host
 			}
 		if (!UICamera.Tap(go)) Console.WriteLine("(tap ignored: " + name + ")");
 		EngineHost.Frame();
+	}
+
+	// Outside the clip region of a panel that holds it.
+	static bool OutOfSight(GameObject g)
+	{
+		for (var t = g.transform; t != null; t = t.parent)
+		{
+			var panel = t.GetComponent<UIPanel>();
+			if (panel != null && !panel.IsVisible(g.transform.position)) return true;
+		}
+		return false;
+	}
+
+	// The object's place in the draw order: its sibling indices from the root, so a later object sorts after.
+	static string DrawKey(Transform t)
+	{
+		var key = "";
+		for (; t != null; t = t.parent) key = t.GetSiblingIndex().ToString("D4") + key;
+		return key;
 	}
 
 	/// <summary>Active objects matching "A/B/C": C's name, with A and B among its ancestors in that order.</summary>
@@ -135,14 +160,14 @@ public class Host
 		Console.Write(sb.ToString());
 	}
 
-	// Prints an active object with what a player sees of it, then its children; an object that shows nothing and has
-	// nothing shown under it is left out. A zero-scaled object is shown as hidden, without its children.
+	// Prints an active object with what a player sees of it, then its children; an object that shows nothing (or lies
+	// out of sight) and has nothing shown under it is left out. A zero-scaled object is shown as hidden, without its children.
 	static bool Node(Transform t, int depth, StringBuilder sb, bool always)
 	{
 		var g = t.gameObject;
 		if (!g.activeSelf) return false;
 		var line = new StringBuilder(new string(' ', depth * 2) + g.name);
-		bool seen = Describe(g, line);
+		bool seen = !OutOfSight(g) && Describe(g, line);
 		if (t.localScale.x == 0 || t.localScale.y == 0)
 		{
 			if (!seen && !always) return false;

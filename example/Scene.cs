@@ -62,8 +62,9 @@ public static class Scene
 			"loginBtnSPTrans", Sprite("LoginMark", login, "login_mark"), "coinLB", Label("Coins", coinFrame, "0")));
 		Set(app, "coinFrame", coinFrame.transform);
 
-		var pazzleUI = BuildPazzleUI(ui, pz);
+		// Drawn in this order: the puzzle UI's cover (NotTap) over home and the menus, Common's dialogs over it.
 		var home = BuildHome(ui, homeMgr, homeUI, pz, mo, tutoGo, out var menus);
+		var pazzleUI = BuildPazzleUI(ui, pz);
 		var common = BuildCommon(ui, app, pz, menus);
 		settings.onClick.Add(new EventDelegate(common.showSettingDialog));
 		Fill(Set(app, "title", title.gameObject, "tutorial", BuildTutorial(tutoGo, home, menus, pazzleUI)));
@@ -173,7 +174,8 @@ public static class Scene
 		// The field: fields "0".."3" 654 apart; "1".. sit under "0" until their barricade is removed.
 		var fieldGo = Go("Field", home);
 		var view = fieldGo.AddComponent<UIScrollView>();
-		fieldGo.AddComponent<UIPanel>();
+		// The panel shows one field at a time.
+		fieldGo.AddComponent<UIPanel>().baseClipRegion = new Vector4(0, 0, 654, Screen.height);
 		var center = fieldGo.AddComponent<UICenterOnChild>();
 		var fields = new GameObject[4];
 		fields[0] = Go("0", fieldGo);
@@ -386,7 +388,9 @@ public static class Scene
 		var stage = menu.AddComponent<Stage>();
 		var levels = Go("Levels", menu);
 		var scroll = levels.AddComponent<UIScrollView>();
+		// The panel shows one level page at a time.
 		var panel = levels.AddComponent<UIPanel>();
+		panel.baseClipRegion = new Vector4(0, 0, 700, Screen.height);
 		var center = levels.AddComponent<UICenterOnChild>();
 		string[] names = { "Easy", "Normal", "Hard" };
 		var lvs = new List<object>();

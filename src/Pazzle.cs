@@ -142,7 +142,6 @@ public class Pazzle : MonoBehaviour {
             PlayerPrefs.SetInt(PLAYER_HOWTO + selectCourse, 1);
             PlayerPrefs.Save();
             tutoFlag = true;
-            pazzleUI.notTap.SetActive(false);
             Common.Instance.showHowToDialog();
         } else {
             StartCutIn();

@@ -72,6 +72,17 @@ public class UICamera : MonoBehaviour
 public class UIPanel : MonoBehaviour
 {
 	public Vector2 clipOffset;
+	// The clip region in the panel's space: centre (x, y) and size (z, w); a size of 0 clips nothing.
+	public Vector4 baseClipRegion;
+
+	// Whether a world point lies inside the clip region, moved by clipOffset.
+	public bool IsVisible(Vector3 worldPos)
+	{
+		if (baseClipRegion.z <= 0 || baseClipRegion.w <= 0) return true;
+		Vector3 p = transform.InverseTransformPoint(worldPos);
+		return Mathf.Abs(p.x - clipOffset.x - baseClipRegion.x) <= baseClipRegion.z / 2 + 0.01f
+			&& Mathf.Abs(p.y - clipOffset.y - baseClipRegion.y) <= baseClipRegion.w / 2 + 0.01f;
+	}
 }
 
 public class UIScrollView : MonoBehaviour

@@ -61,15 +61,13 @@ public class JobTests1
 
 		p.Do("tap LoginClose", "wait 0.5", "tap Course1", "wait 1", "tap StageBack", "wait 1", "pause", "resume");
 		Assert.Contains("Login [button off]", p.Show("Login"));
-		p.Restart();
-		p.Do("tap Title", "wait 2");
+		p.Reopen();
 		Assert.Contains("Login [button off]", p.Show("Login"));
 
 		// The next day, at the end of the cycle, the launch itself offers the bonus: hints, no coins.
 		PlayerPrefs.SetString("PLAYER_DAY", DateTime.Today.ToString());
 		PlayerPrefs.SetInt("PLAYER_LOGIN", 6);
-		p.Restart();
-		p.Do("tap Title", "wait 2");
+		p.Reopen();
 		Assert.Contains("Login [button]", p.Show("Login"));
 		p.Do("tap Login", "wait 1", "tap LoginClose", "wait 0.5");
 		Assert.Equal("1060", Text(p, "Coins"));
@@ -86,17 +84,21 @@ public class JobTests1
 		var select = p.Show("StageSelect");
 		Assert.Contains("CourseName \"コース 1\"", select);
 		Assert.Contains("Count0 \"1 / 5\"", select);
-		Assert.Contains("Count1 \"0 / 5\"", select);
 		Assert.Matches(@"Easy1 \[button\] course_easy\s+Cleared sprite=course_clear", select);
 		Assert.Contains("Easy4 [button] course_easy", select);
 		Assert.Contains("Easy5 [button off] course_lock", select);
+		Assert.Contains("PrevLv \"まえ\" [button off]", select);
+		Assert.DoesNotContain("Normal1", select);
+
+		p.Do("tap NextLv");
+		select = p.Show("StageSelect");
+		Assert.Contains("Count1 \"0 / 5\"", select);
 		Assert.Contains("Normal1 [button off] course_lock", select);
 		Assert.Contains("Lock1 \"カギ\" sprite=lock_normal [button]", select);
-		Assert.Contains("Lock2 \"カギ\" sprite=lock_hard [button]", select);
-		Assert.Contains("PrevLv \"まえ\" [button off]", select);
-
-		p.Do("tap NextLv", "tap NextLv");
+		Assert.DoesNotContain("Easy1", select);
+		p.Do("tap NextLv");
 		select = p.Show("StageSelect");
+		Assert.Contains("Lock2 \"カギ\" sprite=lock_hard [button]", select);
 		Assert.Contains("PrevLv \"まえ\" [button]", select);
 		Assert.Contains("NextLv \"つぎ\" [button off]", select);
 
@@ -107,7 +109,10 @@ public class JobTests1
 		Assert.Contains("Easy3 [button] course_easy", select);
 		Assert.Contains("Easy4 [button off] course_lock", select);
 
-		p.Do("tap StageBack", "wait 1", "tap Course6", "wait 0.5");
+		// Course 6 stands on the third field, past both barricades.
+		PlayerPrefs.SetInt("PLAYER_BARRICADENUM", 2);
+		p.Reopen();
+		p.Do("drag Field -654", "wait 0.5", "drag Field -654", "wait 0.5", "tap Course6", "wait 0.5");
 		Assert.Contains("Coming soon", p.Show("Common"));
 		Assert.Contains("no active object", p.Show("StageSelect"));
 	}
@@ -124,8 +129,8 @@ public class JobTests1
 		p.Do("tap AnLockYes", "wait 1");
 		Assert.Equal("710", Text(p, "Coins"));
 
-		p.Restart();
-		p.Do("tap Title", "wait 2", "tap Course1", "wait 1");
+		p.Reopen();
+		p.Do("tap Course1", "wait 1");
 		var select = p.Show("StageSelect");
 		Assert.Equal("710", Text(p, "Coins"));
 		Assert.Contains("Normal1 [button] course_normal", select);
@@ -134,8 +139,8 @@ public class JobTests1
 		Assert.DoesNotContain("Lock1", select);
 
 		PlayerPrefs.SetInt("PLAYER_COINS", 499);
-		p.Restart();
-		p.Do("tap Title", "wait 2", "tap Course1", "wait 1", "tap NextLv", "tap NextLv", "tap Lock2", "wait 0.5");
+		p.Reopen();
+		p.Do("tap Course1", "wait 1", "tap NextLv", "tap NextLv", "tap Lock2", "wait 0.5");
 		dialog = p.Show("AnLockLvDialog");
 		Assert.Contains("500コインを消費して", dialog);
 		Assert.Contains("AnLockYes \"YES\" [button off]", dialog);
@@ -196,9 +201,8 @@ public class JobTests1
 	[Fact]
 	public void Job07_StarNeedsItsMixedColour()
 	{
-		using var p = new Play();
-		PlayTutorial(p);
-		p.Do("tap Back", "wait 1", "tap StageBack", "wait 1", "tap Course5", "wait 1", "tap Easy1", "wait 1", "tap HowToNext", "wait 1.5");
+		using var p = Play.Home(("PLAYER_BARRICADENUM", 2), ("PLAYER_TOTALCLEARSTAGE", 1));
+		p.Do("drag Field -654", "wait 0.5", "drag Field -654", "wait 0.5", "tap Course5", "wait 1", "tap Easy1", "wait 1", "tap HowToNext", "wait 1.5");
 		p.Do("press -3 -4", "move -2 -1", "move -1 2", "release", "press 3 -4", "move 2 -1", "move 0 2", "release", "wait 1");
 		Assert.Contains("Mix block #F29933", p.Show("Pallets"));
 		Assert.Contains("全てのスターと同じ色を作らないと", p.Show("Talk"));
@@ -227,8 +231,8 @@ public class JobTests1
 		Assert.DoesNotContain("Hint2", p.Show("Answer"));
 
 		PlayerPrefs.SetInt("PLAYER_HINTS", 0);
-		p.Restart();
-		p.Do("tap Title", "wait 2", "tap Course1", "wait 1", "tap Easy3", "wait 1.5");
+		p.Reopen();
+		p.Do("tap Course1", "wait 1", "tap Easy3", "wait 1.5");
 		Assert.Equal("FREE", Text(p, "HintCount"));
 		p.Do("tap Hint", "wait 1.1");
 		Assert.Equal("MOVIE", Text(p, "HintCount"));

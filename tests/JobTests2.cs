@@ -5,24 +5,12 @@ using Xunit;
 
 public class JobTests2
 {
-	// A game past every tutorial, started on the home field with these coins (and owned items per id, "0,2,1,...").
-	static Play Home(int coins, string items = null)
-	{
-		var p = new Play();
-		foreach (var key in new[] { "PAZZLE_TUTORIAL", "BOXOPEN_TUTORIAL", "MAKEOVER_TUTORIAL", "ROCK_TUTORIAL" }) PlayerPrefs.SetInt(key, 0);
-		PlayerPrefs.SetInt("PLAYER_COINS", coins);
-		if (items != null) PlayerPrefs.SetString("PLAYER_ITEM", items);
-		p.Restart();
-		p.Do("tap Title", "wait 1");
-		return p;
-	}
-
 	static int[] Saved(string key) { return PlayerPrefsX.GetIntArray(key, 0, 12); }
 
 	[Fact]
 	public void ItemBoxOpensForCoinsAndGivesItems()
 	{
-		using var p = Home(100);
+		using var p = Play.Home(("PLAYER_COINS", 100));
 		p.Do("tap Box", "wait 0.5");
 		Assert.Contains("Open1 \"1回オープン\" [button]", p.Show("BoxMenu"));
 		p.Do("tap Open1", "wait 2");
@@ -46,7 +34,7 @@ public class JobTests2
 	[Fact]
 	public void GardenPutsMovesCopiesStoresAndSaves()
 	{
-		using var p = Home(1000, "0,2,1,0,0,0,0,0,0,0,0,0");
+		using var p = Play.Home(("PLAYER_COINS", 1000), ("PLAYER_ITEM", "0,2,1,0,0,0,0,0,0,0,0,0"));
 		p.Do("tap Build", "tap put");
 		Assert.Contains("icon0 sprite=item_01\n      count0 \"2\"", p.Show("ItemList"));
 		Assert.Contains("0 [button] makeover_green", p.Show("Squares"));
@@ -62,8 +50,7 @@ public class JobTests2
 		Assert.Equal(3, Saved("PLAYER_ITEM")[1]);
 
 		p.Do("tap store", "tap Squares/1", "tap finish", "wait 0.3", "tap SaveYes", "wait 0.5");
-		p.Restart();
-		p.Do("tap Title", "wait 1");
+		p.Reopen();
 		Assert.Equal("Garden\n  SqItem0 sprite=item_02\n", p.Show("Garden"));
 
 		p.Do("tap Build", "tap put", "tap item0", "tap Squares/3", "tap storeAll");
@@ -76,34 +63,35 @@ public class JobTests2
 	[Fact]
 	public void RocksBreakForCoinsOrMovie()
 	{
-		using var p = Home(100);
+		using var p = Play.Home(("PLAYER_COINS", 100), ("PLAYER_BARRICADENUM", 1));
 		p.Do("tap rock1", "wait 0.3");
 		Assert.Contains("RockCoin [button]\n    RockCoinText \"100コイン\"", p.Show("RockDialog"));
 		p.Do("tap RockCoin", "wait 2");
 		Assert.Contains("Coins \"0\"", p.Show("Coins"));
 		Assert.Contains("no active object", p.Show("rock1"));
 
-		p.Do("tap rock2", "wait 0.3");
+		p.Do("drag Field -654", "wait 0.5", "tap rock2", "wait 0.3");
 		Assert.Contains("RockCoin [button off]", p.Show("RockDialog"));
 		Assert.Contains("Movie: breakRock", p.Do("tap RockMovie", "wait 3"));
 		Assert.Contains("no active object", p.Show("rock2"));
 
-		p.Restart();
-		p.Do("tap Title", "wait 1");
+		p.Reopen();
+		Assert.DoesNotContain("rock", p.Show("Field"));
+		p.Do("drag Field -654", "wait 0.5");
 		Assert.DoesNotContain("rock", p.Show("Field"));
 	}
 
 	[Fact]
 	public void BarricadeOpensTheNextFieldForCoins()
 	{
-		using var p = Home(400);
+		using var p = Play.Home(("PLAYER_COINS", 400));
 		p.Do("drag Field -300", "wait 0.5");
 		Assert.Contains("BarricadeYes \"YES\" [button off]", p.Show("BarricadeDialog"));
 		p.Do("tap BarricadeNo");
 
 		PlayerPrefs.SetInt("PLAYER_COINS", 1000);
-		p.Restart();
-		p.Do("tap Title", "wait 1", "drag Field -100", "wait 0.5");
+		p.Reopen();
+		p.Do("drag Field -100", "wait 0.5");
 		Assert.Equal("Dialogs\n", p.Show("Dialogs"));
 		p.Do("drag Field -300", "wait 0.5");
 		Assert.Contains("BarricadeYes \"YES\" [button]", p.Show("BarricadeDialog"));
@@ -115,18 +103,18 @@ public class JobTests2
 
 		p.Do("drag Field -300", "wait 0.5", "tap BarricadeYes", "wait 1.5", "drag Field -300", "wait 0.5");
 		Assert.Contains("ComingSoonDialog", p.Show("Dialogs"));
-		p.Restart();
-		p.Do("tap Title", "wait 1");
+		p.Reopen();
+		Assert.DoesNotContain("Barricade1", p.Show("Field"));
+		p.Do("drag Field -654", "wait 0.5", "drag Field -654", "wait 0.5");
 		var field = p.Show("Field");
 		Assert.Matches("\n  2\n    Course5", field);
-		Assert.DoesNotContain("Barricade1", field);
 		Assert.DoesNotContain("Barricade2", field);
 	}
 
 	[Fact]
 	public void HeartShowsEveryThirtySecondsAndGivesCoinsOrTheLink()
 	{
-		using var p = Home(0);
+		using var p = Play.Home();
 		p.Do("wait 29");
 		Assert.Contains("no active object", p.Show("Heart"));
 		p.Do("wait 1");
@@ -144,7 +132,7 @@ public class JobTests2
 	[Fact]
 	public void QuestRewardIsTakenAndTheNextQuestFollows()
 	{
-		using var p = Home(0);
+		using var p = Play.Home();
 		Assert.DoesNotContain("Badge", p.Show("Challenge"));
 		p.Do("tap rock1", "wait 0.3", "tap RockMovie", "wait 3");
 		Assert.Contains("Badge sprite=badge", p.Show("Challenge"));
@@ -161,8 +149,8 @@ public class JobTests2
 		p.Do("tap ChallengeBack");
 		Assert.DoesNotContain("Badge", p.Show("Challenge"));
 
-		p.Restart();
-		p.Do("tap Title", "wait 1", "tap Challenge", "wait 0.3");
+		p.Reopen();
+		p.Do("tap Challenge", "wait 0.3");
 		menu = p.Show("ChallengeMenu");
 		Assert.Contains("C20", menu);
 		Assert.Contains("B21", menu);
@@ -171,7 +159,7 @@ public class JobTests2
 	[Fact]
 	public void ItemStoryOpensWhenItsItemsAreOwnedAndPlaysToTheEnd()
 	{
-		using var p = Home(0, "0,1,1,0,0,0,0,0,0,0,0,0");
+		using var p = Play.Home(("PLAYER_ITEM", "0,1,1,0,0,0,0,0,0,0,0,0"));
 		p.Do("tap Story", "wait 0.3");
 		var menu = p.Show("StoryMenu");
 		Assert.Contains("Progress \"0/3\"\n    Title \"コース1のストーリー\"\n    Num \"1\"\n    Watch \"見る\" [button off]", menu);
@@ -193,7 +181,7 @@ public class JobTests2
 	[Fact]
 	public void SettingsSwitchesAreSavedAndDialogsOpenAndClose()
 	{
-		using var p = Home(0);
+		using var p = Play.Home();
 		p.Do("tap Settings", "wait 0.3");
 		var dialog = p.Show("SettingDialog");
 		Assert.Contains("Version \"ver1.0\"", dialog);
@@ -216,8 +204,8 @@ public class JobTests2
 			p.Do("tap " + close, "tap Settings", "wait 0.3");
 		}
 
-		p.Restart();
-		p.Do("tap Title", "wait 1", "tap Settings", "wait 0.3");
+		p.Reopen();
+		p.Do("tap Settings", "wait 0.3");
 		dialog = p.Show("SettingDialog");
 		Assert.Contains("BGM sprite=switch_off", dialog);
 		Assert.Contains("SE sprite=switch_off", dialog);
@@ -227,7 +215,7 @@ public class JobTests2
 	[Fact]
 	public void HowToPagesFromHomeAndFromAStagePausePlay()
 	{
-		using var p = Home(0);
+		using var p = Play.Home();
 		p.Do("tap Settings", "wait 0.3", "tap HowTo", "wait 0.3", "tap HowToMenu/1", "wait 3.5");
 		var page = p.Show("HowToDialog");
 		Assert.Contains("HowTo1\n    circleSP1 sprite=circleSP1 #FFEB04", page);
@@ -252,8 +240,8 @@ public class JobTests2
 	{
 		using var p = new Play();
 		PlayerPrefs.SetInt("PAZZLE_TUTORIAL", 0);
-		p.Restart();
-		p.Do("tap Title", "wait 1", "tap Build", "wait 1", "tap TutoNext", "tap Box", "wait 1", "tap TutoNext", "tap Open1", "wait 2");
+		p.Reopen();
+		p.Do("tap Build", "wait 1", "tap TutoNext", "tap Box", "wait 1", "tap TutoNext", "tap Open1", "wait 2");
 		Assert.Contains("OneBox [button off]\n    Item sprite=item_01", p.Show("BoxMenu"));
 		p.Do("tap TutoNext", "tap TutoNext", "tap BoxClose", "wait 1", "tap BoxClose", "wait 1");
 		Assert.Contains("Coins \"0\"", p.Show("Coins"));
@@ -272,8 +260,7 @@ public class JobTests2
 		Assert.DoesNotContain("rock0", p.Show("Field"));
 		Assert.Contains("Coins \"500\"", p.Show("Coins"));
 
-		p.Restart();
-		p.Do("tap Title", "wait 1");
+		p.Reopen();
 		Assert.DoesNotContain("RockTuto", p.Show("Field"));
 		p.Do("tap Build", "wait 1");
 		Assert.Contains("no active object", p.Show("TutoCover"));
@@ -286,7 +273,7 @@ public class JobTests2
 	[Fact]
 	public void SurveysAtOneHundredFiftyAndThreeHundredLeadToReview()
 	{
-		using var p = Home(0);
+		using var p = Play.Home();
 		string back(string set) { return p.Do("tap Settings", "wait 0.3", "tap " + set, "tap SettingClose", "tap Story", "tap StoryBack", "wait 0.3") + p.Show("Dialogs"); }
 		Assert.DoesNotContain("Question", back("Set149"));
 		Assert.Contains("Q150Yes", back("Set150"));
@@ -306,7 +293,7 @@ public class JobTests2
 	[Fact]
 	public void ResetClearsEverySavedValueAndStartsAgain()
 	{
-		using var p = Home(1000, "0,2,1,0,0,0,0,0,0,0,0,0");
+		using var p = Play.Home(("PLAYER_COINS", 1000), ("PLAYER_ITEM", "0,2,1,0,0,0,0,0,0,0,0,0"));
 		p.Do("tap rock1", "wait 0.3", "tap RockCoin", "wait 2", "tap Settings", "wait 0.3", "tap Reset", "wait 1");
 		Assert.Contains("Title \"タップしてスタート\"", p.Show("Title"));
 		Assert.Contains("Coins \"0\"", p.Show("Coins"));
@@ -314,8 +301,7 @@ public class JobTests2
 		Assert.False(PlayerPrefs.HasKey("PLAYER_ITEM"));
 		Assert.Contains("PazzleTutoStart", p.Do("tap Title", "wait 1"));
 
-		p.Restart();
-		p.Do("tap Title", "wait 1");
+		p.Reopen();
 		Assert.Contains("BalloonText \"アリスティアへようこそ！", p.Show("TutoCover"));
 		Assert.Contains("HintCount \"3\"", p.Show("HintCount"));
 	}
@@ -323,7 +309,7 @@ public class JobTests2
 	[Fact]
 	public void BannerAndAnalyticsFollowTheScreens()
 	{
-		using var q = Home(100);
+		using var q = Play.Home(("PLAYER_COINS", 100));
 		var open = q.Do("tap Box");
 		Assert.Contains("Analytics screen: ホーム / ガチャ", open);
 		Assert.Contains("Banner: hide", open);

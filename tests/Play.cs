@@ -32,6 +32,25 @@ public class Play : IDisposable
 		Host = new Host(Prefs, 1);
 	}
 
+	/// <summary>Quits, starts the game again on the same saved data and taps the title; returns what that printed.</summary>
+	public string Reopen()
+	{
+		Restart();
+		return Do("tap Title", "wait 1.1");
+	}
+
+	/// <summary>A game past every tutorial with these saved values (an int, or a string such as an item array), on the home field.</summary>
+	public static Play Home(params (string key, object value)[] prefs)
+	{
+		var p = new Play();
+		foreach (var key in new[] { "PAZZLE_TUTORIAL", "BOXOPEN_TUTORIAL", "MAKEOVER_TUTORIAL", "ROCK_TUTORIAL" }) PlayerPrefs.SetInt(key, 0);
+		foreach (var (key, value) in prefs)
+			if (value is string s) PlayerPrefs.SetString(key, s);
+			else PlayerPrefs.SetInt(key, (int)value);
+		p.Reopen();
+		return p;
+	}
+
 	public string Show(string name = null) { return Do(name == null ? "show" : "show " + name); }
 
 	public void Dispose()

@@ -15,17 +15,6 @@ public class RuleTests
 		return sp;
 	}
 
-	// A game past the puzzle tutorial with these saved values, started from the title.
-	static Play Started(params (string key, int value)[] prefs)
-	{
-		var p = new Play();
-		PlayerPrefs.SetInt("PAZZLE_TUTORIAL", 0);
-		foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-		p.Restart();
-		p.Do("tap Title", "wait 1.1");
-		return p;
-	}
-
 	[Fact]
 	public void StageClearCountsOnceAndOpensTheNextStage()
 	{
@@ -88,7 +77,7 @@ public class RuleTests
 	[Fact]
 	public void OneLargeGainClearsSeveralQuestsAndStatesAreReadBack()
 	{
-		using var p = Started();
+		using var p = Play.Home();
 		AppManager.Instance.AddCoin(5000);
 		p.Do("tap Challenge");
 		var rows = p.Show("QuestGrid");
@@ -101,8 +90,8 @@ public class RuleTests
 		Assert.Contains("HintCount \"4\"", p.Show("PazzleUI"));
 		Assert.Contains("Badge", p.Show("Challenge"));
 
-		p.Restart();
-		p.Do("tap Title", "wait 1.1", "tap Challenge");
+		p.Reopen();
+		p.Do("tap Challenge");
 		rows = p.Show("QuestGrid");
 		Assert.Contains("C60", rows);
 		Assert.Contains("A61", rows);
@@ -110,8 +99,7 @@ public class RuleTests
 		Assert.Contains("Badge", p.Show("Challenge"));
 
 		p.Do("tap A61/Get", "wait 0.5", "tap QuestClose", "wait 0.3");
-		p.Restart();
-		p.Do("tap Title", "wait 1.1");
+		p.Reopen();
 		Assert.DoesNotContain("Badge", p.Show("Challenge"));
 		Assert.Contains("Coins \"5500\"", p.Show("HUD"));
 	}
@@ -119,8 +107,8 @@ public class RuleTests
 	[Fact]
 	public void StarPalletMixesOnlyTwoPieces()
 	{
-		using var p = Started(("PLAYER_HOWTO4", 1));
-		p.Do("tap Course5", "tap Easy1", "wait 1.5");
+		using var p = Play.Home(("PLAYER_HOWTO4", 1), ("PLAYER_BARRICADENUM", 2));
+		p.Do("drag Field -654", "wait 0.5", "drag Field -654", "wait 0.5", "tap Course5", "tap Easy1", "wait 1.5");
 		p.Do("press 3 -4", "move 1 0", "move 0 2", "release");
 		Assert.Contains("Mix block #00000000", p.Show("Star"));
 		p.Do("press 0 -4", "move 0 0", "move 0 2", "release");
@@ -149,7 +137,7 @@ public class RuleTests
 	[Fact]
 	public void LoginBonusCycleStartsAgainAfterSevenDays()
 	{
-		using var p = Started(("PLAYER_LOGIN", 7));
+		using var p = Play.Home(("PLAYER_LOGIN", 7));
 		p.Do("resume", "tap Login", "wait 1");
 		var stamps = p.Show("LoginDialog");
 		Assert.Contains("Stamp0 sprite=login_stamp\n", stamps);
@@ -169,7 +157,7 @@ public class RuleTests
 	[Fact]
 	public void CoinsIgnoreNonPositiveAmountsAndExactPriceIsEnough()
 	{
-		using var p = Started(("PLAYER_COINS", 300));
+		using var p = Play.Home(("PLAYER_COINS", 300));
 		var app = AppManager.Instance;
 		app.AddCoin(0);
 		app.AddCoin(-5);
@@ -189,26 +177,24 @@ public class RuleTests
 	[Fact]
 	public void SurveyStateIsReadBackSoEachSurveyShowsOnce()
 	{
-		using var p = Started(("QUESTIONNAIRE", 1), ("PLAYER_TOTALCLEARSTAGE", 299));
+		using var p = Play.Home(("QUESTIONNAIRE", 1), ("PLAYER_TOTALCLEARSTAGE", 299));
 		Assert.DoesNotContain("Question", p.Show("Dialogs"));
 
 		PlayerPrefs.SetInt("PLAYER_TOTALCLEARSTAGE", 300);
-		p.Restart();
-		p.Do("tap Title", "wait 1.1");
+		p.Reopen();
 		var shown = p.Show("Dialogs");
 		Assert.Contains("Q300Same", shown);
 		Assert.DoesNotContain("Q150", shown);
 		p.Do("tap Q300Same", "wait 0.3", "tap ReviewNo", "wait 0.3");
 
-		p.Restart();
-		p.Do("tap Title", "wait 1.1");
+		p.Reopen();
 		Assert.DoesNotContain("Question", p.Show("Dialogs"));
 	}
 
 	[Fact]
 	public void OnlyTheLastOpenFieldMeetsTheBarricade()
 	{
-		using var p = Started(("PLAYER_BARRICADENUM", 1));
+		using var p = Play.Home(("PLAYER_BARRICADENUM", 1));
 		p.Do("drag Field -300", "wait 0.4");
 		Assert.DoesNotContain("Barricade", p.Show("Dialogs"));
 		p.Do("drag Field -654", "wait 0.4");
@@ -220,16 +206,27 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void TapsReachNeitherAnotherPageNorWhatAnOpenDialogCovers()
+	{
+		using var p = Play.Home();
+		p.Do("tap Course1", "wait 1");
+		Assert.Contains("Lock1 is out of sight", p.Do("tap Lock1", "wait 0.5"));
+		Assert.Equal("Dialogs\n", p.Show("Dialogs"));
+
+		p.Do("tap StageBack", "wait 1", "tap Settings", "wait 0.3");
+		Assert.Contains("Course1 is under DialogBackground", p.Do("tap Course1", "wait 1"));
+		Assert.Contains("no active object", p.Show("StageSelect"));
+	}
+
+	[Fact]
 	public void EachTutorialStartsOnlyInItsState()
 	{
 		using var p = new Play();
 		p.Do("tap Title", "wait 1.1");
-		p.Restart();
-		Assert.Contains("PazzleTutoStart", p.Do("tap Title", "wait 1.1"));
+		Assert.Contains("PazzleTutoStart", p.Reopen());
 
 		PlayerPrefs.SetInt("PAZZLE_TUTORIAL", 0);
-		p.Restart();
-		Assert.DoesNotContain("PazzleTutoStart", p.Do("tap Title", "wait 1.1"));
+		Assert.DoesNotContain("PazzleTutoStart", p.Reopen());
 		Assert.DoesNotContain("RockTuto", p.Show("Field"));
 		p.Do("tap Box", "wait 1");
 		Assert.Contains("あつめたコインで", p.Show("TutoCover"));
@@ -237,8 +234,7 @@ public class RuleTests
 
 		PlayerPrefs.SetInt("MAKEOVER_TUTORIAL", 0);
 		PlayerPrefs.SetInt("BOXOPEN_TUTORIAL", 0);
-		p.Restart();
-		p.Do("tap Title", "wait 1.1");
+		p.Reopen();
 		Assert.Contains("Character", p.Show("RockTuto"));
 		Assert.DoesNotContain("チュートリアル", p.Do("tap Build", "wait 1"));
 	}
