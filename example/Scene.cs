@@ -493,7 +493,7 @@ public static class Scene
 		Btn("Term2", homeSetting, "プライバシーポリシー", common.showTerm2);
 		Btn("Bug", homeSetting, "不具合報告", common.showBugReportDialog);
 		Btn("HowTo", homeSetting, "あそびかた", common.showHowToDialog);
-		// The survey thresholds and the reset, as the first commit's AppManager offers them for checking.
+		// The survey thresholds and the reset, as AppManager offers them for checking.
 		var debug = Go("Debug", homeSetting);
 		Btn("Set149", debug, "クリア数 149", app.set149);
 		Btn("Set150", debug, "クリア数 150", app.set150);

@@ -197,7 +197,10 @@ public class MakeOver : MonoBehaviour
         for (int id = 1; id < items.Length && n < itemBtns.Length; id++)
         {
             int count = mode == Mode.Put ? items[id].getRemain() : items[id].owned;
-            if (count <= 0) continue;
+            if (count <= 0)
+            {
+                continue;
+            }
             listIDs[n] = id;
             itemSPs[n].spriteName = AppValue.Instance.GetItemSpriteName(id);
             itemLBs[n].text = count.ToString();
@@ -229,7 +232,10 @@ public class MakeOver : MonoBehaviour
         switch (mode)
         {
             case Mode.Put:
-                if (garden[num] != 0 || selectItemID == 0 || items[selectItemID].getRemain() <= 0) return;
+                if (garden[num] != 0 || selectItemID == 0 || items[selectItemID].getRemain() <= 0)
+                {
+                    return;
+                }
                 garden[num] = selectItemID;
                 items[selectItemID].addInstalled();
                 ShowList();
@@ -238,7 +244,10 @@ public class MakeOver : MonoBehaviour
                 // The first square picks an item; the second takes it, swapping with what stood there.
                 if (pick < 0)
                 {
-                    if (garden[num] == 0) return;
+                    if (garden[num] == 0)
+                    {
+                        return;
+                    }
                     pick = num;
                 }
                 else
@@ -250,7 +259,10 @@ public class MakeOver : MonoBehaviour
                 }
                 break;
             case Mode.Store:
-                if (garden[num] == 0) return;
+                if (garden[num] == 0)
+                {
+                    return;
+                }
                 items[garden[num]].exceptInstalled();
                 garden[num] = 0;
                 break;
@@ -268,11 +280,17 @@ public class MakeOver : MonoBehaviour
             squareItemSPs[i].gameObject.SetActive(garden[i] != 0);
             squareItemSPs[i].spriteName = AppValue.Instance.GetItemSpriteName(garden[i]);
             if (i == pick)
+            {
                 squareBtns[i].normalSprite = "makeover_red";
+            }
             else if (mode == Mode.Put && garden[i] == 0)
+            {
                 squareBtns[i].normalSprite = "makeover_green";
+            }
             else
+            {
                 squareBtns[i].normalSprite = "makeover_frame";
+            }
         }
     }
 
@@ -285,7 +303,10 @@ public class MakeOver : MonoBehaviour
         }
         for (int i = 0; i < garden.Length; i++)
         {
-            if (garden[i] != 0) items[garden[i]].addInstalled();
+            if (garden[i] != 0)
+            {
+                items[garden[i]].addInstalled();
+            }
         }
         RefreshSquares();
     }

@@ -42,10 +42,6 @@ public static class TransformExtensions {
 		t.position = new Vector3(x, y, t.position.z);
 	}
 
-	public static void setPositionXY(this Transform t, Vector2 v) {
-		t.setPositionXY(v.x, v.y);
-	}
-
 	public static void setPositionXY(this Transform t, Vector3 v) {
 		t.setPositionXY(v.x, v.y);
 	}

@@ -39,7 +39,6 @@ public class UIButton : MonoBehaviour
 
 	void OnClick()
 	{
-		if (!isEnabled) return;
 		current = this;
 		for (int i = 0; i < onClick.Count; i++) onClick[i].Execute();
 		current = null;

@@ -1,4 +1,4 @@
-// One test per job 10 to 22 of JOBS.md, played through the scene as a player does.
+// One test per job, 10 to 22, played through the scene as a player does.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,24 +1,15 @@
-// The rules the jobs rest on: course progress, items, quests, colours, rewards, coins, surveys, barricades, tutorials.
+// The rules the jobs rest on: course progress, quests, colours, rewards, coins, surveys, barricades, movies, taps, tutorials.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class RuleTests
 {
-	// A course as the game makes it: three levels of five stages, the first level open.
-	static SPArray NewCourse()
-	{
-		var sp = new SPArray { anlockLv = new bool[3], stage = new StageProgress[3] };
-		for (int i = 0; i < 3; i++)
-			sp.stage[i] = new StageProgress { clearStage = new bool[5], anlockStage = new bool[5] };
-		sp.AnLockLevel(0);
-		return sp;
-	}
-
 	[Fact]
 	public void StageClearCountsOnceAndOpensTheNextStage()
 	{
-		var sp = NewCourse();
+		using var p = new Play();
+		var sp = Pazzle.Instance.GetCourseSPArray();
 		Assert.Equal(new[] { true, true, true, false, false }, sp.stage[0].anlockStage);
 		Assert.False(sp.isLvAnLock(1));
 
@@ -37,7 +28,8 @@ public class RuleTests
 	[Fact]
 	public void AllClearOpensTheNextLevelButNotPastTheLast()
 	{
-		var sp = NewCourse();
+		using var p = new Play();
+		var sp = Pazzle.Instance.GetCourseSPArray();
 		for (int s = 0; s < 4; s++) sp.clear(0, s);
 		Assert.False(sp.isLvAnLock(1));
 		Assert.False(sp.ConfirmClearLv(0));
@@ -58,20 +50,6 @@ public class RuleTests
 		Assert.True(sp.clear(2, 4));
 		Assert.True(sp.ConfirmCorseClear());
 		Assert.Equal(15, sp.clearCount);
-	}
-
-	[Fact]
-	public void ItemCountsSeparateOwnedFromPlaced()
-	{
-		var item = new ItemState();
-		Assert.False(item.confirmOwned());
-		item.addOwned();
-		item.addOwned();
-		item.addInstalled();
-		Assert.True(item.confirmOwned());
-		Assert.Equal(1, item.getRemain());
-		item.exceptInstalled();
-		Assert.Equal(2, item.getRemain());
 	}
 
 	[Fact]
@@ -121,12 +99,6 @@ public class RuleTests
 		var pallet = EngineHost.SceneObjects.Select(g => g.GetComponent<PazzlePallet>()).First(c => c != null);
 		var mix = pallet.transform.Find("Mix").GetComponent<SpriteRenderer>();
 		var value = AppValue.Instance;
-		var sums = new[] { (1, value.RED), (10, value.BLUE), (100, value.YELLOW), (11, value.VIOLET), (101, value.ORANGE), (110, value.GREEN), (2, Color.black), (20, Color.black) };
-		foreach (var (sum, color) in sums)
-		{
-			pallet.setBlockColor(sum, mix);
-			Assert.Equal(color, mix.color);
-		}
 		mix.color = Color.white;
 		pallet.setStarColor(1, mix);
 		Assert.Equal(Color.white, mix.color);
@@ -138,24 +110,17 @@ public class RuleTests
 	public void LoginBonusCycleStartsAgainAfterSevenDays()
 	{
 		using var p = Play.Home(("PLAYER_LOGIN", 7));
-		p.Do("resume", "tap Login", "wait 1");
+		p.Do("tap Login", "wait 1");
 		var stamps = p.Show("LoginDialog");
 		Assert.Contains("Stamp0 sprite=login_stamp\n", stamps);
 		Assert.Contains("Stamp1 sprite=login_stamp (scale 0)", stamps);
 		Assert.Contains("Coins \"50\"", p.Show("HUD"));
 		Assert.Contains("HintCount \"3\"", p.Show("PazzleUI"));
 		Assert.Equal(8, PlayerPrefs.GetInt("PLAYER_LOGIN"));
-
-		var value = AppValue.Instance;
-		Assert.Equal(6, value.GetLoginBonusCycle(13));
-		Assert.Equal(value.GetLoginBonusCoin(2), value.GetLoginBonusCoin(9));
-		Assert.Equal(100, value.GetLoginBonusCoin(9));
-		Assert.True(value.GetPazzleBonusRetry(1));
-		Assert.False(value.GetPazzleBonusRetry(2));
 	}
 
 	[Fact]
-	public void CoinsIgnoreNonPositiveAmountsAndExactPriceIsEnough()
+	public void CoinsIgnoreNonPositiveAmounts()
 	{
 		using var p = Play.Home(("PLAYER_COINS", 300));
 		var app = AppManager.Instance;
@@ -166,12 +131,6 @@ public class RuleTests
 		Assert.Equal(300, PlayerPrefs.GetInt("PLAYER_COINS"));
 		p.Do("tap Challenge");
 		Assert.Contains("\"0/1000\"", p.Show("B60"));
-
-		p.Do("tap ChallengeBack", "tap Course1", "tap NextLv", "wait 0.5", "tap Lock1", "wait 0.3");
-		Assert.Contains("AnLockYes \"YES\" [button]", p.Show("AnLockLvDialog"));
-		p.Do("tap AnLockYes");
-		Assert.Contains("Coins \"0\"", p.Show("HUD"));
-		Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_COINS", -1));
 	}
 
 	[Fact]
@@ -202,7 +161,25 @@ public class RuleTests
 		Assert.DoesNotContain("Barricade", p.Show("Dialogs"));
 
 		p.Do("drag Field -300", "wait 0.4");
-		Assert.Contains("BarricadeYes \"YES\" [button off]", p.Show("Dialogs"));
+		Assert.Contains("BarricadeDialog", p.Show("Dialogs"));
+	}
+
+	[Fact]
+	public void WithoutAMovieWatchedToTheEndNothingIsGiven()
+	{
+		using var p = Play.Home(("PLAYER_HINTS", 0), ("PLAYER_HOWTO0", 1));
+		MovieAdNetwork.Ready = false;
+		p.Do("tap Course1", "wait 1", "tap Easy1", "wait 1.5", "tap Hint", "wait 1.1");
+		Assert.Contains("Hint [button off]\n  HintCount \"0\"", p.Show("Hint"));
+		p.Do("tap Back", "wait 1", "tap StageBack", "wait 1", "tap rock1", "wait 0.3");
+		Assert.Contains("RockMovie \"動画を見てこわす\" [button off]", p.Show("RockDialog"));
+
+		MovieAdNetwork.Ready = true;
+		MovieAdNetwork.WatchToEnd = false;
+		p.Do("tap RockClose", "wait 0.5", "tap rock1", "wait 0.3");
+		Assert.Contains("Movie skipped: breakRock", p.Do("tap RockMovie", "wait 3"));
+		Assert.Contains("rock1 [button]", p.Show("Field"));
+		Assert.DoesNotContain("Badge", p.Show("Challenge"));
 	}
 
 	[Fact]

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -20,29 +19,19 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static Object Load(string path)
 		{
 			if (EngineHost.resources.TryGetValue(path, out var asset)) return asset;
-			foreach (var ext in new[] { ".json", ".txt", ".bytes" })
-			{
-				var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-				if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-			}
-			return null;
+			var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null;
 		}
 	}
 
 	public static class JsonUtility
 	{
-		static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions
-		{
-			IncludeFields = true, AllowTrailingCommas = true, ReadCommentHandling = JsonCommentHandling.Skip,
-			Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
-		};
-		static readonly JsonSerializerOptions s_Pretty = new JsonSerializerOptions(s_Options) { WriteIndented = true };
+		static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true };
 		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_Options); }
-		public static string ToJson(object obj, bool prettyPrint = false) { return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Options); }
+		public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), s_Options); }
 	}
 
 	// Kept in memory; with EngineHost.PrefsPath set, loaded from and saved to a text file, one "type<TAB>key<TAB>value" a line.
@@ -62,7 +51,6 @@ namespace UnityEngine
 				if (p.Length != 3) continue;
 				string key = Unescape(p[1]), v = Unescape(p[2]);
 				if (p[0] == "i") s_Store[key] = int.Parse(v, CultureInfo.InvariantCulture);
-				else if (p[0] == "f") s_Store[key] = float.Parse(v, CultureInfo.InvariantCulture);
 				else s_Store[key] = v;
 			}
 		}
@@ -73,9 +61,8 @@ namespace UnityEngine
 			var sb = new StringBuilder();
 			foreach (var kv in s_Store)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-				sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
+				string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+				sb.Append(kv.Value is int ? "i" : "s").Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
 			File.WriteAllText(s_Path, sb.ToString());
 		}
@@ -94,13 +81,10 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) { return s_Store.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return s_Store.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return s_Store.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { s_Store[key] = value; }
-		public static void SetFloat(string key, float value) { s_Store[key] = value; }
 		public static void SetString(string key, string value) { s_Store[key] = value ?? ""; }
 		public static bool HasKey(string key) { return s_Store.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_Store.Remove(key); }
 		public static void DeleteAll() { s_Store.Clear(); }
 	}
 }

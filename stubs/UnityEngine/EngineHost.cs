@@ -1,4 +1,4 @@
-// Stands in for the engine's player loop: scene loading, the frame (Start, Update, coroutines, Invoke, LateUpdate),
+// Stands in for the engine's player loop: scene loading, the frame (Start, Update, coroutines, Invoke),
 // object lifecycle, Instantiate/Destroy. EngineHost is the host's handle on it; it is not part of the engine's API.
 using System;
 using System.Collections;
@@ -67,11 +67,10 @@ namespace UnityEngine
 				}
 			Message("Update");
 			foreach (var c in routines.ToArray())
-				if (!c.done && c.inner == null && !c.endOfFrame && (c.until >= 0 ? Time.time >= c.until - 1e-4f : frame >= c.frame)) Step(c);
+				if (!c.done && !c.endOfFrame && (c.until >= 0 ? Time.time >= c.until - 1e-4f : frame >= c.frame)) Step(c);
 			foreach (var t in timers.FindAll(x => Time.time >= x.due - 1e-4f))
 				if (timers.Remove(t) && (t.owner is null || !t.owner.m_Destroyed)) t.act();
 			TweenUpdate?.Invoke();
-			Message("LateUpdate");
 			foreach (var c in routines.ToArray())
 				if (!c.done && c.endOfFrame) Step(c);
 			Input.s_Down = Input.s_Up = false;
@@ -193,29 +192,16 @@ namespace UnityEngine
 		// Runs a coroutine up to its next yield and records what it waits for.
 		static void Step(Coroutine c)
 		{
-			while (!c.done)
-			{
-				c.inner = null; c.endOfFrame = false; c.until = -1;
-				bool more;
-				try { more = c.routine.MoveNext(); }
-				catch (Exception e) { Report(e); more = false; }
-				if (c.done) return;
-				if (!more) { Finish(c); return; }
-				object y = c.routine.Current;
-				if (y is IEnumerator ie) y = StartRoutine(c.owner, ie);
-				if (y is Coroutine inner) { if (inner.done) continue; c.inner = inner; inner.waiters.Add(c); }
-				else if (y is WaitForSeconds w) c.until = Time.time + w.m_Seconds;
-				else if (y is WaitForEndOfFrame) c.endOfFrame = true;
-				else c.frame = frame + 1;
-				return;
-			}
-		}
-
-		static void Finish(Coroutine c)
-		{
-			c.done = true;
-			routines.Remove(c);
-			foreach (var w in c.waiters) if (!w.done) Step(w);
+			c.endOfFrame = false; c.until = -1;
+			bool more;
+			try { more = c.routine.MoveNext(); }
+			catch (Exception e) { Report(e); more = false; }
+			if (c.done) return;
+			if (!more) { c.done = true; routines.Remove(c); return; }
+			object y = c.routine.Current;
+			if (y is WaitForSeconds w) c.until = Time.time + w.m_Seconds;
+			else if (y is WaitForEndOfFrame) c.endOfFrame = true;
+			else c.frame = frame + 1;
 		}
 
 		internal static void Destroy(Object obj)
@@ -245,7 +231,6 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb)
 			{
 				if (mb.m_On) { mb.m_On = false; Call(mb, "OnDisable", null); }
-				if (mb.m_Awoken) Call(mb, "OnDestroy", null);
 				StopRoutines(r => ReferenceEquals(r.owner, mb));
 				timers.RemoveAll(t => ReferenceEquals(t.owner, mb));
 			}

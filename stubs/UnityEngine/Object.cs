@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !(o is null) && !o.m_Destroyed; }
 		public override bool Equals(object o) { return o is Object u ? this == u : o == null && this == null; }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj) { EngineHost.Destroy(obj); }
 
@@ -156,11 +155,8 @@ namespace UnityEngine
 		internal bool done, endOfFrame;
 		internal float until = -1;
 		internal int frame;
-		internal Coroutine inner;
-		internal readonly List<Coroutine> waiters = new List<Coroutine>();
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }
