@@ -1,4 +1,4 @@
-// Stands in for the engine's value types and maths: Vector2, Vector3, Color, LayerMask, Mathf, Random.
+// Stands in for the engine's value types and maths: Vector2, Vector3, Vector4, Color, LayerMask, Mathf, Random.
 using System;
 
 namespace UnityEngine
