@@ -102,13 +102,13 @@ public class UIScrollView : MonoBehaviour
 		if (!enabled) return;
 		if (onDragStarted != null) onDragStarted();
 		Move(dx);
-		if (onDragFinished != null) onDragFinished();
-		// A released drag settles on the open child nearest the centre.
+		// A released drag settles on the open child nearest the centre where it was let go.
 		UICenterOnChild center = GetComponent<UICenterOnChild>();
 		UIPanel panel = GetComponent<UIPanel>();
 		Transform nearest = null;
 		foreach (Transform t in transform)
 			if (t.gameObject.activeSelf && (nearest == null || Offset(t, panel) < Offset(nearest, panel))) nearest = t;
+		if (onDragFinished != null) onDragFinished();
 		if (center != null && nearest != null) center.CenterOn(nearest);
 		if (onStoppedMoving != null) onStoppedMoving();
 	}

@@ -100,6 +100,9 @@ public class JobTests2
 		Assert.Matches("\n  1\n    Course3", p.Show("Field"));
 		Assert.Equal(-654, HomeManager.Instance.fieldView.transform.localPosition.x, 1);
 		Assert.Equal(1, PlayerPrefs.GetInt("PLAYER_BARRICADENUM"));
+		p.Do("drag Field 654", "wait 0.5");
+		Assert.DoesNotContain("tap ignored", p.Do("tap Course1"));
+		p.Do("tap StageBack", "wait 0.5", "drag Field -654", "wait 0.5");
 
 		p.Do("drag Field -300", "wait 0.5", "tap BarricadeYes", "wait 1.5", "drag Field -300", "wait 0.5");
 		Assert.Contains("ComingSoonDialog", p.Show("Dialogs"));
