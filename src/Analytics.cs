@@ -47,7 +47,7 @@ public class Analytics : MonoBehaviour
         UnityEngine.Debug.Log("Firebase dependencies: " + dependencyStatus);
         FirebaseAnalytics.SetAnalyticsCollectionEnabled(true);
         FirebaseAnalytics.SetUserProperty(FirebaseAnalytics.UserPropertySignUpMethod, "Google");
-        FirebaseAnalytics.SetUserId("AliceTierUser000");
+        FirebaseAnalytics.SetUserId(SystemInfo.deviceUniqueIdentifier);
     }
 
     public void Screen(string screenName, string screenClass)

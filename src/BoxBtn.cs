@@ -60,6 +60,7 @@ public class BoxBtn : MonoBehaviour
         // Ownership is checked before AddItem; checked afterwards, every item would count as owned
         // and no new mark would show.
         bool isOwned = MakeOver.Instance.ConfirmOwnedItem(itemID);
+        boxBtn.isEnabled = false;
         MakeOver.Instance.AddItem(itemID);
         Quest.Instance.OnBoxOpen();
         if (DOTween.IsTweening("OpenBox" + boxNum))
@@ -69,7 +70,6 @@ public class BoxBtn : MonoBehaviour
         Sequence mySeq = DOTween.Sequence();
         mySeq.SetId("OpenBox" + boxNum);
         mySeq.Append(transform.DOScale(0.1f, 0.2f).SetEase(Ease.Linear).OnComplete(() => {
-            boxBtn.isEnabled = false;
             itemSp.gameObject.SetActive(true);
         }));
         mySeq.Append(transform.DOScale(1f, 0.2f).SetEase(Ease.OutBack).SetDelay(0.1f));

@@ -142,12 +142,12 @@ public class Common : MonoBehaviour
 
     void change(Contents c,DialogSize s)
     {
-        // Changing from a None-sized dialog to a sized one resizes the frame but never activates
-        // it, since only show turns the frame on.
+        // The shared frame shows only behind a sized dialog.
         dContents.GetChild((int)content).gameObject.SetActive(false);
         content = c;
         dContents.GetChild((int)content).gameObject.SetActive(true);
         changeSize(s);
+        dFrame.gameObject.SetActive(s != DialogSize.None);
     }
 
     /// <summary>

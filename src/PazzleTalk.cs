@@ -126,6 +126,8 @@ public class PazzleTalk : MonoBehaviour {
 				{
 					animeFlag = false;
 					Debug.Log ("PazzleTalk R Complete");
+					charaBtnL.isEnabled = false;
+					charaBtnR.isEnabled = false;
 					seqR.Pause();
 				}
 			);

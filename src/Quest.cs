@@ -55,7 +55,7 @@ public class Quest : MonoBehaviour
 			{
 				// バックアップ作成
 				int[] temp = new int[questDatas[j].questArray.Length];
-				questState[j].CopyTo(temp, 0);
+				System.Array.Copy(questState[j], temp, System.Math.Min(questState[j].Length, temp.Length));
 				questState[j] = new int[questDatas[j].questArray.Length];
 				// 必要な部分を戻す
 				temp.CopyTo(questState[j], 0);

@@ -75,13 +75,14 @@ public class SPArray {
     /// Clears every stage of every level through clear(), which also unlocks stages in order.
     /// </summary>
     public void ALLAnLock(){//デバック用
-        clearCount = stage.Length;
+        clearCount = 0;
         for (int i = 0; i < anlockLv.Length; i++)
         {
             anlockLv[i] = true;
             for (int j = 0; j < stage[i].anlockStage.Length; j++)
             {
                 stage[i].clear(j);  
+                clearCount++;
             }           
         }
     }

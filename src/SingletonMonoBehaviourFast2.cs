@@ -17,7 +17,7 @@ public abstract class SingletonMonoBehaviourFast2<T> : MonoBehaviour where T : S
 			{
 				Type t = typeof(T);
 				var obj = GameObject.FindGameObjectWithTag(findTag);
-				instance = (T)obj.GetComponent(t);
+				instance = obj == null ? null : (T)obj.GetComponent(t);
 				if (instance == null)
 				{
 					Debug.LogWarning(string.Format("{0} is not found",t.Name));

@@ -316,8 +316,6 @@ public class Tutorial : MonoBehaviour
 
 		Debug.Log("BoxOpenTutoStart");
 
-		Analytics.Instance.LogEvent("チュートリアル" , "模様替え" , 1);
-
 		common.SetActive(true);
 		UICamera.genericEventHandler = this.gameObject;
 		tutoBtns = boxOpenTutoBtns;
@@ -640,6 +638,7 @@ public class Tutorial : MonoBehaviour
 	private void MakeOverTutoEnd()
 	{
 		common.SetActive(false);
+		Analytics.Instance.LogEvent("チュートリアル" , "模様替え" , 1);
 		// Completion reward is 5 hints and 500 coins.
 		AppManager.Instance.AddHint(5);
 		AppManager.Instance.AddCoin(500);

@@ -157,6 +157,13 @@ public class JobTests2
 		menu = p.Show("ChallengeMenu");
 		Assert.Contains("C20", menu);
 		Assert.Contains("B21", menu);
+
+		// A state saved for more quests than the box line holds now is read to the line's length.
+		using var longer = Play.Home(("PLAYER_QUESTSTATE1", "2,0,0,0,0"));
+		longer.Do("tap Challenge", "wait 0.3");
+		menu = longer.Show("QuestGrid");
+		Assert.Contains("C10", menu);
+		Assert.Contains("B60", menu);
 	}
 
 	[Fact]
@@ -313,6 +320,7 @@ public class JobTests2
 	public void BannerAndAnalyticsFollowTheScreens()
 	{
 		using var q = Play.Home(("PLAYER_COINS", 100));
+		Assert.Equal(SystemInfo.deviceUniqueIdentifier, Firebase.Analytics.FirebaseAnalytics.UserId);
 		var open = q.Do("tap Box");
 		Assert.Contains("Analytics screen: ホーム / ガチャ", open);
 		Assert.Contains("Banner: hide", open);

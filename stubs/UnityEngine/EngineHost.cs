@@ -340,6 +340,12 @@ namespace UnityEngine
 		public static int height { get { return 1920; } }
 	}
 
+	public static class SystemInfo
+	{
+		// Each device has its own id; here it is this machine's name.
+		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
+	}
+
 	public static class Input
 	{
 		internal static Vector3 s_Mouse;
