@@ -1,4 +1,4 @@
-// The rules the jobs rest on: course progress, quests, colours, rewards, coins, surveys, barricades, movies, taps, tutorials.
+// The rules the game rests on: course progress, quests, colours, rewards, coins, surveys, barricades, movies, taps, tutorials.
 using System.Linq;
 using UnityEngine;
 using Xunit;

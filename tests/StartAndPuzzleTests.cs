@@ -1,9 +1,10 @@
+// The start, the login bonus and the puzzle: course and stage select, play, clear, colours, hints and the clear bonus.
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class JobTests1
+public class StartAndPuzzleTests
 {
 	// Plays the puzzle tutorial of a fresh game (course 1, Easy1, first clear) and ends in Easy2, ready to play.
 	static void PlayTutorial(Play p)
@@ -25,7 +26,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job01_TitleTapStartsTheGameWithTheSavedCounts()
+	public void TitleTapStartsTheGameWithTheSavedCounts()
 	{
 		using var p = new Play();
 		PlayerPrefs.SetInt("PLAYER_COINS", 1234);
@@ -47,7 +48,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job02_LoginBonusOncePerDay()
+	public void LoginBonusOncePerDay()
 	{
 		using var p = new Play();
 		PlayTutorial(p);
@@ -76,7 +77,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job03_CourseAndStageSelect()
+	public void CourseAndStageSelect()
 	{
 		using var p = new Play();
 		PlayTutorial(p);
@@ -118,7 +119,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job04_UnlockALevelWithCoins()
+	public void UnlockALevelWithCoins()
 	{
 		using var p = new Play();
 		PlayTutorial(p);
@@ -150,7 +151,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job05_PlayAStage()
+	public void PlayAStage()
 	{
 		using var p = new Play();
 		PlayTutorial(p);
@@ -180,7 +181,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job06_FirstClearPaysCountsAndOpensTheNextStage()
+	public void FirstClearPaysCountsAndOpensTheNextStage()
 	{
 		using var p = new Play();
 		PlayTutorial(p);
@@ -199,7 +200,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job07_StarNeedsItsMixedColour()
+	public void StarNeedsItsMixedColour()
 	{
 		using var p = Play.Home(("PLAYER_BARRICADENUM", 2), ("PLAYER_TOTALCLEARSTAGE", 1));
 		p.Do("drag Field -654", "wait 0.5", "drag Field -654", "wait 0.5", "tap Course5", "wait 1", "tap Easy1", "wait 1", "tap HowToNext", "wait 1.5");
@@ -214,7 +215,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job08_HintFreeThenItemThenMovie()
+	public void HintFreeThenItemThenMovie()
 	{
 		using var p = new Play();
 		PlayTutorial(p);
@@ -243,7 +244,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job09_ClearBonusBoxAddsItsCoins()
+	public void ClearBonusBoxAddsItsCoins()
 	{
 		using var p = new Play();
 		PlayTutorial(p);

@@ -1,9 +1,9 @@
-// One test per job, 10 to 22, played through the scene as a player does.
+// The home menus, the field, the dialogs and the tutorials, played through the scene as a player does.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests2
+public class HomeAndMenuTests
 {
 	static int[] Saved(string key) { return PlayerPrefsX.GetIntArray(key, 0, 12); }
 
