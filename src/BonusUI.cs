@@ -71,15 +71,15 @@ public class BonusUI : MonoBehaviour
         boxBtns[2].isEnabled = true;
         boxBtns[3].isEnabled = true;
         boxBtns[4].isEnabled = true;
-        // Random rotation of the coins table: box i gets coins[(i + cn) mod coins.Length], so
+        // Random rotation of the coins table: box i gets coins[(i + offset) mod coins.Length], so
         // amounts stay in table order and only the starting offset changes.
-        int cn = UnityEngine.Random.Range(0, coins.Length);
+        int offset = UnityEngine.Random.Range(0, coins.Length);
         for (int i = 0; i < positions.Length; i++)
         {
             positions[i].setScaleXY(0);
             boxTops[i].color = Color.white;
-            // Mathf.Repeat wraps the index, e.g. with 5 coins, i = 4 and cn = 3 gives index 2.
-            int c = coins[(int)Mathf.Repeat(i + cn, coins.Length)];
+            // Mathf.Repeat wraps the index, e.g. with 5 coins, i = 4 and offset = 3 gives index 2.
+            int c = coins[(int)Mathf.Repeat(i + offset, coins.Length)];
             tempCoins[i] = c;
             coinLBs[i].text = string.Format("+{0}", c);
             // A value of 250 is highlighted in yellow; Result uses the same 250 to offer the
@@ -120,10 +120,10 @@ public class BonusUI : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         // Amounts are reassigned while the boxes are closed, so the values the player saw no
         // longer tell which box holds which amount.
-        int plus = Random.Range(0, coins.Length);
+        int offset = Random.Range(0, coins.Length);
         for (int i = 0; i < positions.Length; i++)
         {
-            int c = coins[(int)Mathf.Repeat(i + plus, coins.Length)];
+            int c = coins[(int)Mathf.Repeat(i + offset, coins.Length)];
             tempCoins[i] = c;
             coinLBs[i].text = string.Format("+{0}", c);
             coinLBs[i].color = c == 250? Color.yellow: Color.white;

@@ -34,7 +34,7 @@ public class HowTo3 : MonoBehaviour
             seq = DOTween.Sequence();
             // Captured before any tween moves the finger; the last step snaps back here so each
             // loop starts from the same place.
-            Vector3 targettPos = finger3.position;
+            Vector3 defo_position = finger3.position;
 
             seq
                 /////----- 1
@@ -65,7 +65,7 @@ public class HowTo3 : MonoBehaviour
                     arrowH.SetActive(false);
                 })).Join(HowtoTrans3.DOScaleY(-1.1f, 0.075f).SetDelay(0.25f))
                 /////----- 3
-                .Append(finger3.DOMove(targettPos, 0f).SetDelay(1f)).SetDelay(1f).SetLoops(-1).SetId("Howto");
+                .Append(finger3.DOMove(defo_position, 0f).SetDelay(1f)).SetDelay(1f).SetLoops(-1).SetId("Howto");
         }
     }
 }

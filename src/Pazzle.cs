@@ -316,7 +316,7 @@ public class Pazzle : MonoBehaviour {
             AppManager.Instance.AddCoin(coin);
             AppManager.Instance.UpdateCoinsEffect();
             pazzleUI.SetActiveClearCoin(true);
-            if (sp.ConfirmCorseClear()) {
+            if (sp.ConfirmCourseClear()) {
                 pazzleUI.CourseClearUI(next);
             } else {
                 pazzleUI.ClearBonusUI(next);

@@ -29,7 +29,7 @@ public class Quest : MonoBehaviour
 	[SerializeField]
 	GameObject homeBadge;
 
-	#region Sringleton
+	#region Singleton
 	/// <summary>
 	/// クエストの唯一のインスタンスです。
 	/// </summary>

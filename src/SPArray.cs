@@ -2,7 +2,7 @@ using UnityEngine;
 [System.Serializable]
 public class SPArray {
     /// <summary>
-    /// Counts first-time stage clears across all levels, compared in ConfirmCorseClear.
+    /// Counts first-time stage clears across all levels, compared in ConfirmCourseClear.
     /// </summary>
     public int clearCount;
     /// <summary>
@@ -42,7 +42,7 @@ public class SPArray {
     /// <summary>
     /// The course is cleared once the clears reach the total stage count over every level.
     /// </summary>
-    public bool ConfirmCorseClear()
+    public bool ConfirmCourseClear()
     {
         int totalCount = 0;
         for (int i = 0; i < stage.Length; i++)

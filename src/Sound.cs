@@ -37,7 +37,7 @@ public class Sound : MonoBehaviour {
     #endregion
 
     #region SE
-    public void BALLLOON_SE() { se.PlayOneShot(balloon); }
+    public void BALLOON_SE() { se.PlayOneShot(balloon); }
     public void CHANCE_SE() { se.PlayOneShot(chance); }
     public void COIN_SE() { se.PlayOneShot(coin); }
     public void DECISION_SE() { se.PlayOneShot(decision); }

@@ -13,10 +13,10 @@ public class Story : SingletonMonoBehaviourFast<Story> {
     void Start() {
         // Stories readable before this run show no new mark.
         for (int i = 0; i < pazzleStoryLists.Length; i++) {
-            pazzleStoryLists[i].initClearConfrim(false);
+            pazzleStoryLists[i].initClearConfirm(false);
         }
         for (int i = 0; i < itemStoryLists.Length; i++) {
-            itemStoryLists[i].initClearConfrim(false);
+            itemStoryLists[i].initClearConfirm(false);
         }
         started = true;
     }
@@ -29,7 +29,7 @@ public class Story : SingletonMonoBehaviourFast<Story> {
             pazzleStoryLists[i].clearConfirm(i, true);
         }
         for (int i = 0; i < itemStoryLists.Length; i++) {
-            itemStoryLists[i].clearConfrim(true);
+            itemStoryLists[i].clearConfirm(true);
         }
     }
 

@@ -169,7 +169,7 @@ public class StoryView : MonoBehaviour
     }
 
     void TypeText() {
-        Sound.instance.BALLLOON_SE();
+        Sound.instance.BALLOON_SE();
 
         balloon.SetActive(true);
         if (talkDatas[talkNum].position.Equals("L")) {

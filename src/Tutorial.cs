@@ -122,14 +122,14 @@ public class Tutorial : MonoBehaviour
 		TutoNext();
 	}
 
-	void MoveFinger(Transform vec)
+	void MoveFinger(Transform target)
 	{
 		Finger.setScaleXY(0f);
 		Balloon.setScaleXY(0f);
 
 		// A null target means a step with nothing to tap, so the next button is shown instead of
 		// the finger.
-		if (vec == null)
+		if (target == null)
 		{
 			tapButtonName = nextBtn.name;
 			nextBtn.SetActive(true);
@@ -141,7 +141,7 @@ public class Tutorial : MonoBehaviour
 			// finger before they increment count.
 			tapButtonName = tutoBtns[count].name;
 			Finger.gameObject.SetActive(true);
-			Finger.setPositionXY(vec.position);
+			Finger.setPositionXY(target.position);
 		}
 
 		Sequence sequence = DOTween.Sequence();
@@ -351,11 +351,11 @@ public class Tutorial : MonoBehaviour
 				BalloonLB.text = "今回は無料でオープンできます。\nボタンをタップしてください！";
 				break;
 			case 4:
-				// waitFlag blocks taps until Test runs 1.25 s later and shows the item.
+				// waitFlag blocks taps until BoxOpenTutoGetItem runs 1.25 s later and shows the item.
 				waitFlag = true;
 				Balloon.gameObject.SetActive(false);
 				Box.Instance.select01.isEnabled = false;
-				Invoke("Test" , 1.25f);
+				Invoke("BoxOpenTutoGetItem" , 1.25f);
 				break;
 			case 5:
 				FingerFlip.setDirectionY(true);
@@ -380,7 +380,7 @@ public class Tutorial : MonoBehaviour
 		count++;
 	}
 
-	void Test()
+	void BoxOpenTutoGetItem()
 	{
 		waitFlag = false;
 		Balloon.gameObject.SetActive(true);
@@ -481,14 +481,14 @@ public class Tutorial : MonoBehaviour
 				PlayerPrefs.SetInt(ROCK_TUTORIAL, 0);
 				PlayerPrefs.Save();
 				waitFlag = true;
-				// Test2 advances to step 3 on its own after 2 s; waitFlag blocks taps until the
+				// RockTutoThanks advances to step 3 on its own after 2 s; waitFlag blocks taps until the
 				// character tween finishes.
-				Invoke("Test2" , 2f);
+				Invoke("RockTutoThanks" , 2f);
 				Balloon.gameObject.SetActive(false);
 				break;
 			case 3:
 				// Step 3 waits 2 s, shrinks the character away, then advances once more without a
-				// tap. From step 2 the run is Test2 to step 3, then this tween to step 4, which
+				// tap. From step 2 the run is RockTutoThanks to step 3, then this tween to step 4, which
 				// ends the tutorial when there are four buttons.
 				character.DOScale(0, 0.5f).SetEase(Ease.InBack).OnStart(() => characterBtn.isEnabled = false).OnComplete(
 					() => 
@@ -509,7 +509,7 @@ public class Tutorial : MonoBehaviour
 		count++;
 	}
 
-	void Test2()
+	void RockTutoThanks()
 	{
 		balloon.SetActive(true);
 		characterLB.text = "ありがとう！\n他の岩もこわして\nくれるとうれしいな！\nじゃあね！";

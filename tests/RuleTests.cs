@@ -46,9 +46,9 @@ public class RuleTests
 		for (int s = 0; s < 5; s++) sp.clear(1, s);
 		Assert.Equal(3, sp.stage[2].anlockCount);
 		for (int s = 0; s < 4; s++) sp.clear(2, s);
-		Assert.False(sp.ConfirmCorseClear());
+		Assert.False(sp.ConfirmCourseClear());
 		Assert.True(sp.clear(2, 4));
-		Assert.True(sp.ConfirmCorseClear());
+		Assert.True(sp.ConfirmCourseClear());
 		Assert.Equal(15, sp.clearCount);
 	}
 
