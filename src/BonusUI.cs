@@ -91,8 +91,8 @@ public class BonusUI : MonoBehaviour
             boxTops[i].spriteName = "gacha_box_close";
         }
         DOTween.To(
-            () => { return cutIn.alpha; },
-            (float alpha) => { cutIn.alpha = alpha; }, 
+            () => cutIn.alpha,
+            alpha => cutIn.alpha = alpha,
             1, 1).OnComplete(()=> {
             Sound.instance.DONE_SE();
             startBtn.transform.DOLocalMoveX(0, 0.75f).SetEase(Ease.OutBack).OnComplete(() => { startBtn.isEnabled = true; });

@@ -207,7 +207,7 @@ public class HomeManager : MonoBehaviour
 
     void SetActiveMenuObj(bool value)
     {
-        menuObjs[((int)menu)].SetActive(value);
+        menuObjs[(int)menu].SetActive(value);
     }
 
     //プレイ　選択後

@@ -211,10 +211,10 @@ public class Pazzle : MonoBehaviour {
 
     //  選択中のピース本体 → そのリング → 他のピースの順
     void TouchDown(Vector2 point) {
-        Collider2D col = Physics2D.OverlapPoint(point, (int)pieceLayerMask);
+        Collider2D col = Physics2D.OverlapPoint(point, pieceLayerMask);
         PazzlePiece piece = col ? col.GetComponent<PazzlePiece>() : null;
         if (select != null && piece != select) {
-            Collider2D ring = Physics2D.OverlapPoint(point, (int)ringLayerMask);
+            Collider2D ring = Physics2D.OverlapPoint(point, ringLayerMask);
             if (ring && ring.gameObject == select.circle) {
                 pazzleTalk.stopTalk();
                 if (select.pieceType == 1) {

@@ -61,8 +61,8 @@ public class PazzleFrame : MonoBehaviour {
 		}
 		pallets = paretParent.GetComponentsInChildren<PazzlePallet>();
 		hintNum = 0;
-		// The LayerMask is cast once to the int bitmask Physics2D queries take.
-		pieceMaskNum = (int)pieceLayerMask;
+		// The LayerMask is read once as the int bitmask Physics2D queries take.
+		pieceMaskNum = pieceLayerMask;
 	}
 
 	/// <summary>
@@ -134,14 +134,12 @@ public class PazzleFrame : MonoBehaviour {
 		for(int i = 0; i < num; i++)
 			new GameObject("Hint" + i).transform.parent = hintParent;
 
-		Collider2D[] cols;
 		Color color = Color.white;
 		count = 0;
 		while(count < frameTrans.Length) {
-			cols = Physics2D.OverlapPointAll(frameTrans[count].position, pieceMaskNum);
-			foreach(Collider2D col in cols) {
+			foreach(Collider2D col in Physics2D.OverlapPointAll(frameTrans[count].position, pieceMaskNum)) {
 				if(col) {
-					GameObject block = Instantiate(hintBlockPrefab) as GameObject;
+					GameObject block = Instantiate(hintBlockPrefab);
 					block.name = "Block_Hint";
 					block.transform.position = frameTrans[count].position;
 					switch(col.GetComponent<PazzlePiece>().colorNum) {

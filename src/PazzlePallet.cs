@@ -17,7 +17,7 @@ public class PazzlePallet : MonoBehaviour {
 	Color orange, violet;
 
 	void Start() {
-		pieceMaskNum = (int)pieceLayerMask;
+		pieceMaskNum = pieceLayerMask;
 		setStarColor(answerNum, star);
 	}
 

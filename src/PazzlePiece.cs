@@ -58,7 +58,7 @@ public class PazzlePiece : MonoBehaviour {
 		for(count = 0; count < lowerTrans.childCount; count++)
 			childs[count] = lowerTrans.GetChild(count);
 
-		pieceMaskNum = (int)pieceLayerMask;
+		pieceMaskNum = pieceLayerMask;
 
 		// pieceType 0 has no rotate handle; type 1 may only roll, type 2 may only flip.
 		circle.SetActive(pieceType != 0);
@@ -101,12 +101,10 @@ public class PazzlePiece : MonoBehaviour {
 					color = AppValue.Instance.GREEN;
 					break;
 			}
-			SpriteRenderer[] sprTrans = blockTrans.GetComponentsInChildren<SpriteRenderer>();
-			foreach(SpriteRenderer spr in sprTrans)
+			foreach(SpriteRenderer spr in blockTrans.GetComponentsInChildren<SpriteRenderer>())
 				spr.color = color;
 
-			SpriteRenderer[] sprLower = lowerTrans.GetComponentsInChildren<SpriteRenderer>();
-			foreach(SpriteRenderer spr in sprLower)
+			foreach(SpriteRenderer spr in lowerTrans.GetComponentsInChildren<SpriteRenderer>())
 				spr.color = new Color(color.r, color.g, color.b, 0.5f);
 		}
 		#endregion

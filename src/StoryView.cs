@@ -56,12 +56,10 @@ public class StoryView : MonoBehaviour
         // The loaded asset is cloned with Instantiate before its text is read; only the text is
         // kept, parsed with JsonUtility into StoryDatas.
         TextAsset item = Instantiate(Resources.Load("Story_JP/story_item")) as TextAsset;
-        string itemTxt = item.text;
-        ItemStorys = JsonUtility.FromJson<StoryDatas>(itemTxt);
+        ItemStorys = JsonUtility.FromJson<StoryDatas>(item.text);
 
         TextAsset pazzle = Instantiate(Resources.Load("Story_JP/story_pazzle")) as TextAsset;
-        string pazzleTxt = pazzle.text;
-        PazzleStorys = JsonUtility.FromJson<StoryDatas>(pazzleTxt);
+        PazzleStorys = JsonUtility.FromJson<StoryDatas>(pazzle.text);
 
         self = GetComponent<StoryView>();
     }

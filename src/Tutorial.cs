@@ -72,9 +72,8 @@ public class Tutorial : MonoBehaviour
 			// Keep the button's first click handler so it can be run and put back once the
 			// box-open tutorial is done; this expects the button to have at least one handler.
 			tempMakeOverDelegate = HomeManager.Instance.makeOverBtn.onClick[0];
-			EventDelegate tempDelegate = new EventDelegate(MakeOverTutoStart);
 			HomeManager.Instance.makeOverBtn.onClick.Clear();
-			HomeManager.Instance.makeOverBtn.onClick.Add(tempDelegate);
+			HomeManager.Instance.makeOverBtn.onClick.Add(new EventDelegate(MakeOverTutoStart));
 		}
 		else if (tutoRFlag)
 			RockTutoSetting();
@@ -82,10 +81,9 @@ public class Tutorial : MonoBehaviour
 		if (tutoBFlag)
 		{
 			tempBoxOpenDelegate = HomeManager.Instance.boxOpenBtn.onClick[0];
-			EventDelegate tempDelegate = new EventDelegate(BoxOpenSelectStart);
 			// The tutorial handler is added after the original rather than replacing it, so the
 			// first tap both opens the box and starts the tutorial.
-			HomeManager.Instance.boxOpenBtn.onClick.Add(tempDelegate);
+			HomeManager.Instance.boxOpenBtn.onClick.Add(new EventDelegate(BoxOpenSelectStart));
 		}
 	}
 
