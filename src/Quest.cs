@@ -190,50 +190,50 @@ public class Quest : MonoBehaviour
 
 	public void OnPazzleQuest()
 	{
-		nowProgress[0]++;
-		ConfirmQuest(0);
+		nowProgress[(int)QuestType.PAZZLE]++;
+		ConfirmQuest((int)QuestType.PAZZLE);
 	}
 
 	public void OnBoxOpen()
 	{
-		nowProgress[1]++;
-		ConfirmQuest(1);
+		nowProgress[(int)QuestType.BOX]++;
+		ConfirmQuest((int)QuestType.BOX);
 	}
 
 	public void OnBoxOpen10()
 	{
-		nowProgress[1] += 10;
-		ConfirmQuest(1);
+		nowProgress[(int)QuestType.BOX] += 10;
+		ConfirmQuest((int)QuestType.BOX);
 	}
 
 	public void OnMovieQuest()
 	{
-		nowProgress[2]++;
-		ConfirmQuest(2);
+		nowProgress[(int)QuestType.MOVIE]++;
+		ConfirmQuest((int)QuestType.MOVIE);
 	}
 
 	public void OnHintQuest()
 	{
-		nowProgress[3]++;
-		ConfirmQuest(3);
+		nowProgress[(int)QuestType.HINT]++;
+		ConfirmQuest((int)QuestType.HINT);
 	}
 
 	public void OnShareQuest()
 	{
-		nowProgress[4]++;
-		ConfirmQuest(4);
+		nowProgress[(int)QuestType.SHARE]++;
+		ConfirmQuest((int)QuestType.SHARE);
 	}
 
 	public void OnItemGetQuest()
 	{
-		nowProgress[5]++;
-		ConfirmQuest(5);
+		nowProgress[(int)QuestType.ITEM]++;
+		ConfirmQuest((int)QuestType.ITEM);
 	}
 
 	public void OnCoinQuest(int add)
 	{
-		nowProgress[6]+=add;
-		ConfirmQuest(6);
+		nowProgress[(int)QuestType.COIN]+=add;
+		ConfirmQuest((int)QuestType.COIN);
 	}
 
 
