@@ -110,7 +110,7 @@ public class AppManager : MonoBehaviour {
         }
 
         // Waits a frame so the stage totals are settled before the survey check.
-        SingletonMonoBehaviourFast<GameManager>.CallWaitForOneFrame(ConfirmQuestionnaire);
+        GameManager.CallWaitForOneFrame(ConfirmQuestionnaire);
 
         HomeManager.Instance.StartHeart();
     }

@@ -209,7 +209,7 @@ public class BonusUI : MonoBehaviour
         else if (MovieAds.Instance.IsReadyMovie("coinBonus") && AppValue.Instance.GetPazzleBonusRetry(openCount))
         {
             AppManager.Instance.UpdateCoinsEffect();
-            SingletonMonoBehaviourFast<GameManager>.CallWaitForSeconds(1.25f, () => { 
+            GameManager.CallWaitForSeconds(1.25f, () => { 
                 Sound.instance.CHANCE_SE();
                 Common.Instance.showBonusRetryDialog();
                 Analytics.Instance.LogEvent("パズルボーナス", "RETRY", "視聴確認");
