@@ -42,7 +42,7 @@ public class AppManager : MonoBehaviour {
     //  アンケート関連
     [SerializeField] int questionnaire;
 
-    #region Diamond
+    #region Coins and hints
     public int Coins {
         get { return _coin; }
         private set { _coin = value; }

@@ -53,7 +53,7 @@ public class HomeManager : MonoBehaviour
     UICenterOnChild center;
     [SerializeField]
     int barricadeNum;
-    float dragDistance;
+    float dragStartX;
 
     public UIButton makeOverBtn, boxOpenBtn;
 
@@ -324,7 +324,7 @@ public class HomeManager : MonoBehaviour
     {
         // The centred child's name must parse as an integer field index.
         fieldNum = int.Parse(center.centeredObject.name);
-        dragDistance = fieldView.transform.localPosition.x;
+        dragStartX = fieldView.transform.localPosition.x;
     }
 
     private void OnScrollDragFinish()
@@ -334,7 +334,7 @@ public class HomeManager : MonoBehaviour
 
         // A leftward drag of more than 200 units means the player tried to pass the barricade.
         // Anything shorter snaps back to the current field.
-        if (fieldView.transform.localPosition.x - dragDistance < -200)
+        if (fieldView.transform.localPosition.x - dragStartX < -200)
         {
             Sound.instance.ERROR_SE();
             // Barricades up to stopBarricadeNum can be bought; beyond that, a coming-soon dialog
